@@ -486,7 +486,6 @@ public class frmReplace : System.Windows.Forms.Form
 					int offset = area.SelectionManager.SelectionCollection[0].Offset;
 					int length = area.SelectionManager.SelectionCollection[0].Length;
 					area.SelectionManager.RemoveSelectedText();
-					area.SelectionManager.Insert(offset, txtReemplazar.Text);
 					area.Document.Insert(offset, txtReemplazar.Text);
 					Caret_offset = offset + txtReemplazar.TextLength;
 				}

@@ -7,6 +7,8 @@ using ICSharpCode.TextEditor;
 using ICSharpCode.TextEditor.Actions;
 using ICSharpCode.TextEditor.Document;
 using ICSharpCode.TextEditor.Gui.CompletionWindow;
+using ILIDE;
+using ILIDEAddins;
 
 /// <summary>
 /// Completion provider for the editor. It returns suggestions based on the character just typed
@@ -1002,7 +1004,7 @@ public class ILIDEDataProvider : ICompletionDataProvider
 									{
 										ft = 4;
 									}
-									if (cls.Type == Parser.ClassTypes.Regular)
+									if (cls.Type == Parser.ClassTypes.Object)
 									{
 										ft = 0;
 									}
@@ -1269,7 +1271,7 @@ public class ILIDEDataProvider : ICompletionDataProvider
 							{
 								ft = 4;
 							}
-							if (sub.Type == Parser.ClassTypes.Regular)
+							if (sub.Type == Parser.ClassTypes.Object)
 							{
 								ft = 0;
 							}

@@ -32,7 +32,7 @@ public class frmProp : System.Windows.Forms.Form
     private Button btnKeySource;
     private TextBox txtKeySource;
     private ILProject proj;
-    private MyForm.frmChild childo;
+    private ILIDE.childo childo;
 
     private void InitializeComponent() {
         System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(frmProp));
@@ -254,7 +254,7 @@ public class frmProp : System.Windows.Forms.Form
     /// KeyType decides which radio button is checked, and Key goes to the direct-key box or the
     /// file box accordingly; with KeyType None, Key is not shown.
     /// </summary>
-    public frmProp(MyForm.frmChild frm)
+    public frmProp(ILIDE.childo frm)
     {
         this.InitializeComponent();
         this.proj = frm.Project;

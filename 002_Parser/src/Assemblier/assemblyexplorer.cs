@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Reflection;
 using System.Reflection.Emit;
 using mdobler.XPCommonControls;
+using ILIDE;
 
 namespace Assemblier{
 	/// <summary>

@@ -12,6 +12,7 @@ using ICSharpCode.TextEditor.Document;
 using ICSharpCode.TextEditor.Gui.CompletionWindow;
 using SBar = TD.SandBar;
 using Parser;
+using ILEditor;
 
 namespace ILIDE
 {
@@ -200,7 +201,7 @@ namespace ILIDE
 					// the argument.
 					string res="\""+System.IO.Path.Combine
 						(this.Path,this.Text+".il")+"\" /nologo";
-					if (Project.ProjectType==ILProject.ILProjectTypes.Dll)
+					if (Project.ProjectType==ProjectTypes.Dll)
 						res+=" /dll /output=\""+System.IO.Path.Combine
 							(OutPath,this.Text+".dll")+"\"";
 					else
@@ -221,7 +222,7 @@ namespace ILIDE
 					// The assembler is taken from the running runtime's directory, so the build
 					// uses the same framework version as the IDE.
 					ProcessStartInfo psi=new ProcessStartInfo
-                    (RuntimeEnvironment.GetRuntimeDirectory()+"ilasm.exe", res);
+                    (System.IO.Path.Combine(RuntimeEnvironment.GetRuntimeDirectory(),"ilasm.exe"), res);
 
 					psi.UseShellExecute=false;
 					psi.RedirectStandardOutput=true;
@@ -277,7 +278,7 @@ namespace ILIDE
 					// one.
 					if (IntelliSense.GenericILX)
 						res+="--generic";
-					if (Project.ProjectType==ILProject.ILProjectTypes.Dll)
+					if (Project.ProjectType==ProjectTypes.Dll)
 						res+=" -o \""+System.IO.Path.Combine
 							(OutPath,this.Text+".dll")+"\"";
 					else
@@ -541,7 +542,7 @@ namespace ILIDE
 		public string Run()
 		{
 			// A library has nothing to run, so a marker string is returned in place of a message.
-			if (Project.ProjectType==ILProject.ILProjectTypes.Dll)
+			if (Project.ProjectType==ProjectTypes.Dll)
 			{
 				MessageBox.Show(resx.GetString("RunDll"), "ILIDE#", 
 					MessageBoxButtons.OK,MessageBoxIcon.Information);
@@ -585,7 +586,7 @@ namespace ILIDE
 					return "___NOCOPY___";
 				}
 				
-				if (Project.ProjectType==ILProject.ILProjectTypes.Dll)
+				if (Project.ProjectType==ProjectTypes.Dll)
 					res+=" /dll /output=\""+System.IO.Path.Combine
 						(CompilePath,this.Text+".dll")+"\"";
 				else
@@ -604,7 +605,7 @@ namespace ILIDE
 					res+=" /key:\""+System.IO.Path.Combine
 						(this.Path,Project.Key)+"\"";
 				ProcessStartInfo psi=new ProcessStartInfo
-					(RuntimeEnvironment.GetRuntimeDirectory()+"ilasm.exe", res);
+					(System.IO.Path.Combine(RuntimeEnvironment.GetRuntimeDirectory(),"ilasm.exe"), res);
 
 				psi.UseShellExecute=false;
 				psi.RedirectStandardOutput=true;

@@ -96,7 +96,7 @@ namespace MyForm
 					
 					System.Diagnostics.ProcessStartInfo info;
 					// Uses the ilasm.exe that ships with the runtime this program runs on.
-					info = new System.Diagnostics.ProcessStartInfo(System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory()+"ilasm.exe", arguments);
+					info = new System.Diagnostics.ProcessStartInfo(System.IO.Path.Combine(System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory(),"ilasm.exe"), arguments);
 					info.UseShellExecute=false;
 					info.RedirectStandardOutput=true;
 

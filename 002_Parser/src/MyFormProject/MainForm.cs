@@ -7,10 +7,11 @@ using System.Xml.Serialization;
 using System.Diagnostics;
 using Microsoft.Win32;
 using MyForm;
+using ILIDE;
 
 namespace MyFormProject
 {
-	class MainForm : System.Windows.Forms.Form
+	public class MainForm : System.Windows.Forms.Form
 	{
 		private System.Windows.Forms.MenuItem menuItem14;
 		private System.Windows.Forms.MenuItem menuItem15;
@@ -42,6 +43,11 @@ namespace MyFormProject
 		private MenuItem menuItem24;
 		private MenuItem menuItem16;
 		private MenuItem menuItem17;
+		/// <summary>The open documents, each a childo in a tab.</summary>
+		public TD.SandDock.DocumentContainer dCon;
+		public ImageList ig2;
+		/// <summary>The folder the last project was made in; "" until then.</summary>
+		public string WhereCreate = "";
 		
 		public MainForm()
 		{
@@ -49,6 +55,45 @@ namespace MyFormProject
 			// The InitializeComponent() call is required for Windows Forms designer support.
 			//
 			InitializeComponent();
+			IntelliSense.textFont = new Font(FontFamily.GenericMonospace, 10);
+			IntelliSense.refs = new Reference[] {};
+			ig2 = new ImageList();
+			ig2.Images.AddStrip(new Bitmap(8 * 16, 16));
+			dCon = new TD.SandDock.DocumentContainer();
+			dCon.Dock = DockStyle.Fill;
+			Controls.Add(dCon);
+			Closing += new System.ComponentModel.CancelEventHandler(MainFormClosing);
+		}
+
+		/// <summary>The childo in front, or null.</summary>
+		public childo ActiveDocument {
+			get { return dCon.ActiveDocument == null ? null : (childo) dCon.ActiveDocument.Controls[0]; }
+		}
+
+		/// <summary>Shows the document in a new tab in front.</summary>
+		public void AddDocument(childo c) {
+			TD.SandDock.DockControl dc = new TD.SandDock.DockControl(c, c.Text);
+			dc.TabImage = ig2.Images[7];
+			dCon.AddDocument(dc);
+		}
+
+		/// <summary>
+		/// Asks for each open document whether to save it: Yes saves, No goes on, Cancel keeps the
+		/// window open.
+		/// </summary>
+		private void MainFormClosing(object sender, System.ComponentModel.CancelEventArgs e)
+		{
+			foreach (TD.SandDock.DockControl dc in dCon.TabPages) {
+				childo c = (childo) dc.Controls[0];
+				DialogResult dr = MessageBox.Show("Do you want to save the changes on "+c.Text+"?", "Save changes", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+				if (dr == DialogResult.Cancel) {
+					e.Cancel = true;
+					return;
+				}
+				if (dr == DialogResult.Yes) {
+					c.Save();
+				}
+			}
 		}
 		
 		/// <summary>
@@ -318,6 +363,7 @@ namespace MyFormProject
 		[STAThread]
 		public static void Main(string[] args) {
 			Application.EnableVisualStyles();
+			Application.ThreadException += new System.Threading.ThreadExceptionEventHandler(new WinIL.ThreadExceptionHandler().Application_ThreadException);
 		    MainForm f = new MainForm();
 		    try
 		    {
@@ -344,21 +390,20 @@ namespace MyFormProject
 		    			pr.Resources = new string[] {};
 		    			pr.KeyType = KeyTypes.None;
 		    			pr.Key = "";
-		    			frmChild cf = new frmChild();
+		    			childo cf = new childo();
 		    			cf.Path = d.Directory.ToString();
 		    			cf.textEdit.Document.TextContent = txt;
-		    			cf.MdiParent = f;
 		    			cf.Text = name;
 		    			cf.Project = pr;
 		    			cf.ILSaved = true;
 		    			cf.ProjSaved = false;
-		    			cf.Show();
+		    			f.AddDocument(cf);
 		    		} else {
 		    			// A project file needs a sibling .il file with the same base name in the
 		    			// same folder, for example "Foo.ilproj" needs "Foo.il"; without it nothing
 		    			// opens and an error is shown.
 		    			System.IO.FileInfo file = new System.IO.FileInfo(s);
-		    			if (file.Exists) {
+		    			if (file.Exists || System.IO.File.Exists(s + "x")) {
 			    			// The reader has already consumed the marker line, so the rest is pure
 			    			// XML for the serializer. It is copied to a temporary file and read
 			    			// back from there, and the temporary file is deleted once
@@ -375,20 +420,20 @@ namespace MyFormProject
 			    			// XML cannot pull in external entities or documents.
 			    			XmlReader xr = XmlReader.Create(sr3, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null });
 			    			ILProject p = (ILProject) sr4.Deserialize(xr);
+			    			if (p.IsILX) s += "x";
 			    			sr3.Close();
 			    			System.IO.FileInfo file1 = new System.IO.FileInfo(s2);
 			    			file1.Delete();
 			    			System.IO.StreamReader sr5 = new System.IO.StreamReader(s);
 			    			string its = sr5.ReadToEnd();
-			    			frmChild c = new frmChild();
+			    			childo c = new childo();
 			    			c.Path = d.Directory.ToString();
 			    			c.textEdit.Document.TextContent = its;
-			    			c.MdiParent = f;
 			    			c.Text = pn;
 			    			c.Project = p;
 			    			c.ILSaved = true;
 			    			c.ProjSaved = true;
-			    			c.Show();
+			    			f.AddDocument(c);
 			    			sr5.Close();
 		    			} else {
 		    				MessageBox.Show("There's no IL code file with this project name.","Error loading project",MessageBoxButtons.OK,MessageBoxIcon.Error);
@@ -405,82 +450,7 @@ namespace MyFormProject
 		}
 		private void MenuItem2Click(object sender, System.EventArgs e)
 		{
-			try {
-				if (nD.ShowDialog()== DialogResult.OK) {
-					// Create a new project
-					ILProject pr = new ILProject();
-					System.IO.FileInfo info = new System.IO.FileInfo(nD.FileName);
-					pr.Output = info.Directory.ToString();
-					pr.ProjectType = ProjectTypes.Exe;
-					pr.Debug = false;
-					pr.Resources = new string[] {};
-					pr.KeyType = KeyTypes.None;
-					pr.Key = "";
-					XmlSerializer sr = new XmlSerializer(typeof(ILProject));
-					System.IO.StreamWriter sw = new System.IO.StreamWriter(nD.FileName);
-					// The project file layout is one "ILIDEProj" marker line followed by the
-					// serialized ILProject XML. Both open paths depend on this first line to tell
-					// projects apart from plain IL files.
-					sw.WriteLine("ILIDEProj");
-					sr.Serialize(sw,pr);
-					sw.Flush();
-					sw.Close();
-					// Write a basic IL file
-					string s = info.Directory.ToString();
-					string pn = System.IO.Path.GetFileNameWithoutExtension(nD.FileName);
-					s = System.IO.Path.Combine(s,pn + ".il");
-						
-					// The generated skeleton names the assembly and module after the project file,
-					// so "Hello.ilproj" gives assembly Hello, module Hello.exe and an empty Main
-					// marked as the entry point.
-					string aux = ".assembly extern mscorlib{}\r\n\r\n" +
-						".assembly " + pn + "\r\n" +
-						"{\r\n" +
-						"\t.ver 1:0:0:0\r\n" +
-						"}\r\n" +
-						".module " + pn + ".exe\r\n\r\n" +
-						".method public static void Main() cil managed\r\n" +
-						"{\r\n" +
-						"\t.entrypoint\r\n\t\r\n}";
-					
-					sw = new System.IO.StreamWriter(s);
-					sw.Write(aux);
-					sw.Flush();
-					sw.Close();
-					// Assignating info to the child window
-					System.IO.StreamReader sr2 = new System.IO.StreamReader(nD.FileName);
-					string zpit = sr2.ReadLine();
-					string aux2 = sr2.ReadToEnd();
-					sr2.Close();
-	    			string s2 = System.IO.Path.GetTempFileName();
-	    			System.IO.StreamWriter sr21 = new System.IO.StreamWriter(s2);
-	    			sr21.Write(aux2);
-	    			sr21.Flush();
-	    			sr21.Close();
-	    			System.IO.StreamReader sr3 = new System.IO.StreamReader(s2);
-	    			XmlSerializer sr4 = new XmlSerializer(typeof(ILProject));
-	    			XmlReader xr = XmlReader.Create(sr3, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null });
-	    			ILProject p = (ILProject) sr4.Deserialize(xr);
-	    			sr3.Close();
-	    			System.IO.FileInfo file1 = new System.IO.FileInfo(s2);
-	    			file1.Delete();
-	    			System.IO.StreamReader sr5 = new System.IO.StreamReader(s);
-	    			string its = sr5.ReadToEnd();
-	    			frmChild c = new frmChild();
-	    			c.Path = info.Directory.ToString();
-	    			c.Project = pr;
-	    			c.textEdit.Document.TextContent = its;
-	    			c.MdiParent = this;
-	    			c.ILSaved = true;
-	    			c.ProjSaved = true;
-	    			c.Text = pn;
-	    			c.Show();
-	    			sr5.Close();
-				}
-			}
-			catch (System.Exception exc) {
-				MessageBox.Show(exc.Message,"Error creating project",MessageBoxButtons.OK,MessageBoxIcon.Error);
-			}
+			new frmNew(dCon, this).ShowDialog();
 		}
 		/// <summary>
 		/// Opens either a project file or a bare IL file through the same marker test used at
@@ -499,7 +469,7 @@ namespace MyFormProject
 	    			// same.
 	    			if (aux == "ILIDEProj") {
 		    			System.IO.FileInfo file = new System.IO.FileInfo(s);
-		    			if (file.Exists) {
+		    			if (file.Exists || System.IO.File.Exists(s + "x")) {
 			    			string aux2 = sr.ReadToEnd();
 			    			string s2 = System.IO.Path.GetTempFileName();
 			    			System.IO.StreamWriter sr2 = new System.IO.StreamWriter(s2);
@@ -510,20 +480,20 @@ namespace MyFormProject
 			    			XmlSerializer sr4 = new XmlSerializer(typeof(ILProject));
 			    			XmlReader xr = XmlReader.Create(sr3, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null });
 			    			ILProject p = (ILProject) sr4.Deserialize(xr);
+			    			if (p.IsILX) s += "x";
 			    			sr3.Close();
 			    			System.IO.FileInfo file1 = new System.IO.FileInfo(s2);
 			    			file1.Delete();
 			    			System.IO.StreamReader sr5 = new System.IO.StreamReader(s);
 			    			string its = sr5.ReadToEnd();
-			    			frmChild c = new frmChild();
+			    			childo c = new childo();
 			    			c.Path = d.Directory.ToString();
 			    			c.textEdit.Document.TextContent = its;
-			    			c.MdiParent = this;
 			    			c.Text = pn;
 			    			c.Project = p;
 			    			c.ILSaved = true;
 			    			c.ProjSaved = true;
-			    			c.Show();
+			    			AddDocument(c);
 			    			sr5.Close();
 		    			} else {
 		    				MessageBox.Show("There's no IL code file with ths project name.","Error loading project",MessageBoxButtons.OK,MessageBoxIcon.Error);
@@ -541,15 +511,14 @@ namespace MyFormProject
 		    			pr.Resources = new string[] {};
 		    			pr.KeyType = KeyTypes.None;
 		    			pr.Key = "";
-		    			frmChild cf = new frmChild();
+		    			childo cf = new childo();
 		    			cf.Path = d.Directory.ToString();
 		    			cf.textEdit.Document.TextContent = txt;
-		    			cf.MdiParent = this;
 		    			cf.Text = name;
 		    			cf.Project = pr;
 		    			cf.ILSaved = true;
 		    			cf.ProjSaved = false;
-		    			cf.Show();
+		    			AddDocument(cf);
 	    			}
 	    			sr.Close();
 				}
@@ -570,7 +539,7 @@ namespace MyFormProject
 		private void MenuItem10Click(object sender, System.EventArgs e)
 		{
 			// Cut
-			frmChild cf = (frmChild) ActiveMdiChild;
+			childo cf = ActiveDocument;
 			if (cf != null) {
 				string st = cf.textEdit.ActiveTextAreaControl.TextArea.SelectionManager.SelectedText;
 				// Passing true keeps the text on the clipboard after the application exits.
@@ -586,7 +555,7 @@ namespace MyFormProject
 		/// </summary>
 		private void MenuItem9Popup(object sender, System.EventArgs e)
 		{
-			frmChild cf = (frmChild) ActiveMdiChild;
+			childo cf = ActiveDocument;
 			if (cf == null) {
 				menuItem10.Enabled = false;
 				menuItem11.Enabled = false;
@@ -605,7 +574,7 @@ namespace MyFormProject
 		private void MenuItem11Click(object sender, System.EventArgs e)
 		{
 			// Copy
-			frmChild cf = (frmChild) ActiveMdiChild;
+			childo cf = ActiveDocument;
 			if (cf != null) {
 				string st = cf.textEdit.ActiveTextAreaControl.TextArea.SelectionManager.SelectedText;
 				System.Windows.Forms.Clipboard.SetDataObject(st,true);
@@ -615,19 +584,18 @@ namespace MyFormProject
 		private void MenuItem12Click(object sender, System.EventArgs e)
 		{
 			// Paste
-			frmChild cf = (frmChild) ActiveMdiChild;
+			childo cf = ActiveDocument;
 			if (cf != null) {
 				System.Windows.Forms.IDataObject clip = System.Windows.Forms.Clipboard.GetDataObject();
-		    	// When the clipboard holds text, only a message is shown; nothing is inserted into
-		    	// the editor.
+		    	// When the clipboard holds text, it is inserted at the caret.
 		    	if (clip.GetDataPresent(typeof(string))) {
-		    		MessageBox.Show("Paste not implemented");
+		    		cf.textEdit.ActiveTextAreaControl.TextArea.InsertString((string) clip.GetData(typeof(string)));
 		    	}
 			}
 		}
 		private void MenuItem25Click(object sender, System.EventArgs e)
 		{
-			frmChild cf = (frmChild) ActiveMdiChild;
+			childo cf = ActiveDocument;
 			if (cf != null) {
 				cf.textEdit.Undo();
 			}
@@ -635,7 +603,7 @@ namespace MyFormProject
 
 		private void MenuItem26Click(object sender, System.EventArgs e)
 		{
-			frmChild cf = (frmChild) ActiveMdiChild;
+			childo cf = ActiveDocument;
 			if (cf != null) {
 				cf.textEdit.Redo();
 			}
@@ -649,7 +617,7 @@ namespace MyFormProject
 
 		private void MenuItemPopup(object sender, System.EventArgs e)
 		{
-			frmChild cf = (frmChild) ActiveMdiChild;
+			childo cf = ActiveDocument;
 			if (cf == null) {
 				menuItem4.Enabled = false;
 			} else {
@@ -659,7 +627,7 @@ namespace MyFormProject
 
 		private void MenuItem13Popup(object sender, System.EventArgs e)
 		{
-			frmChild cf = (frmChild) ActiveMdiChild;
+			childo cf = ActiveDocument;
 			if (cf == null) {
 				menuItem14.Enabled = false;
 				menuItem15.Enabled = false;
@@ -671,7 +639,7 @@ namespace MyFormProject
 
 		private void MenuItem4Click(object sender, System.EventArgs e)
 		{
-			frmChild cf = (frmChild) ActiveMdiChild;
+			childo cf = ActiveDocument;
 			if (cf != null) {
 				cf.Save();
 			}
@@ -710,8 +678,7 @@ namespace MyFormProject
 					// waiting first could deadlock once the pipe buffer fills.
 					string txt = pr.StandardOutput.ReadToEnd();
 					pr.WaitForExit();
-					frmChild cf = new frmChild();
-					cf.MdiParent = this;
+					childo cf = new childo();
 					cf.Text = System.IO.Path.GetFileNameWithoutExtension(dcD.FileName);
 					// This first project is replaced a few lines later by pro, which takes its
 					// output folder from the disassembled file's directory.
@@ -728,7 +695,7 @@ namespace MyFormProject
 					// The window gets no Path and no saved flags here, unlike windows opened from
 					// disk.
 					cf.textEdit.Text = txt;
-					cf.Show();
+					AddDocument(cf);
 				}
 			} catch(Exception exc) {
 				MessageBox.Show(exc.Message);
@@ -816,7 +783,7 @@ namespace MyFormProject
 
 		private void MenuItem14Click(object sender, System.EventArgs e)
 		{
-			frmChild cf = (frmChild) ActiveMdiChild;
+			childo cf = ActiveDocument;
 			if (cf != null) {
 				cf.Compile();
 			}
@@ -824,7 +791,7 @@ namespace MyFormProject
 
 		private void MenuItem15Click(object sender, System.EventArgs e)
 		{
-			frmChild cf = (frmChild) ActiveMdiChild;
+			childo cf = ActiveDocument;
 			if (cf != null) {
 				frmProp fp = new frmProp(cf);
 				fp.ShowDialog();

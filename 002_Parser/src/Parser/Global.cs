@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
+using ILIDE;
+using ILEditor;
 namespace Parser
 {
     /// <summary>
@@ -893,7 +895,7 @@ namespace Parser
                     {
                         // Closures and class unions are only parsed when ILX support is on;
                         // otherwise the lines are skipped.
-                        if(this.IntelliSense.ILXSupport)
+                        if(IntelliSense.ILXSupport)
                         {
                             string source="";
                             bool insideBrackets=false;
@@ -1067,7 +1069,7 @@ namespace Parser
                     //Classunion
                     else if(words[0]==".classunion")
                     {
-                        if(this.IntelliSense.ILXSupport)
+                        if(IntelliSense.ILXSupport)
                         {
                             try 
                             {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
+using ILIDE;
 
 namespace Parser
 {
@@ -174,7 +175,7 @@ namespace Parser
 
                         // The child is filled with realparent as its parent, so it merges into any
                         // same-named namespace found there.
-                        Namespace realparent = this.ReturnRealNamespace(child.Name, this);
+                        Namespace realparent = (Namespace)this.ReturnRealNamespace(child.Name, this);
                         child.Fill(text2, startline + initLine, realparent);
                     }
                     catch{}

@@ -1,0 +1,150 @@
+// Stand-in for ICSharpCode.TextEditor.Gui.CompletionWindow (not served by any registry here): a
+// list of completion entries shown at the caret.
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace ICSharpCode.TextEditor.Gui.CompletionWindow
+{
+	public interface ICompletionData
+	{
+		string[] Text { get; }
+		string Description { get; }
+		int ImageIndex { get; }
+		void InsertAction(TextEditorControl control);
+		void TabAction(TextEditorControl control);
+		void EnterAction(TextEditorControl control);
+	}
+
+	public interface ICompletionDataProvider
+	{
+		ImageList ImageList { get; }
+		ICompletionData[] GenerateCompletionData(string fileName, TextArea textArea, char charTyped);
+	}
+
+	/// <summary>
+	/// Enter, Tab and Insert (or a double-click) run the chosen entry's EnterAction, TabAction and
+	/// InsertAction; Escape closes it. Letters and digits go into the text and select the first
+	/// entry starting with what was typed; any other character ends it through CompletionFinished.
+	/// </summary>
+	public class CompletionWindow : ListBox
+	{
+		public delegate void CompletionFinishedHandler(char typed);
+		public event CompletionFinishedHandler CompletionFinished;
+
+		readonly TextEditorControl control;
+		readonly string fileName;
+		readonly ICompletionDataProvider provider;
+		string typed = "";
+
+		public CompletionWindow(TextEditorControl control, string fileName, ICompletionDataProvider provider)
+		{
+			this.control = control;
+			this.fileName = fileName;
+			this.provider = provider;
+			DrawMode = DrawMode.OwnerDrawFixed;
+			ItemHeight = 18;
+			Size = new Size(320, 160);
+			DoubleClick += delegate { Choose(Keys.Insert); };
+		}
+
+		TextArea Area
+		{
+			get { return control.ActiveTextAreaControl.TextArea; }
+		}
+
+		public void ShowCompletionWindow(char charTyped)
+		{
+			ICompletionData[] data = provider.GenerateCompletionData(fileName, Area, charTyped);
+			if (data == null || data.Length == 0)
+				return;
+			Items.AddRange(data);
+			SelectedIndex = 0;
+			Point caret = Area.GetPositionFromCharIndex(System.Math.Max(0, Area.Caret.Offset - 1));
+			Location = control.PointToClient(Area.PointToScreen(new Point(caret.X, caret.Y + Area.Font.Height)));
+			if (Area.Completion != null)
+				Area.Completion.Close();
+			Area.Completion = this;
+			control.Controls.Add(this);
+			BringToFront();
+			Area.Focus();
+		}
+
+		protected override void OnDrawItem(DrawItemEventArgs e)
+		{
+			if (e.Index < 0)
+				return;
+			e.DrawBackground();
+			ICompletionData data = (ICompletionData)Items[e.Index];
+			ImageList images = provider.ImageList;
+			if (images != null && data.ImageIndex >= 0 && data.ImageIndex < images.Images.Count)
+				e.Graphics.DrawImage(images.Images[data.ImageIndex], e.Bounds.Left, e.Bounds.Top);
+			TextRenderer.DrawText(e.Graphics, data.Description, e.Font, new Point(e.Bounds.Left + 18, e.Bounds.Top), e.ForeColor);
+		}
+
+		internal void Close()
+		{
+			if (Area.Completion == this)
+				Area.Completion = null;
+			control.Controls.Remove(this);
+			Dispose();
+		}
+
+		void Choose(Keys key)
+		{
+			ICompletionData data = (ICompletionData)SelectedItem;
+			Close();
+			if (data == null)
+				return;
+			if (key == Keys.Enter)
+				data.EnterAction(control);
+			else if (key == Keys.Tab)
+				data.TabAction(control);
+			else
+				data.InsertAction(control);
+			Area.Focus();
+		}
+
+		internal bool ProcessKey(Keys key)
+		{
+			switch (key)
+			{
+				case Keys.Up:
+				case Keys.Down:
+					SelectedIndex = System.Math.Max(0, System.Math.Min(Items.Count - 1, SelectedIndex + (key == Keys.Up ? -1 : 1)));
+					return true;
+				case Keys.Enter:
+				case Keys.Tab:
+				case Keys.Insert:
+					Choose(key);
+					return true;
+				case Keys.Escape:
+					Close();
+					return true;
+			}
+			return false;
+		}
+
+		/// <summary>Takes a typed character; false when it ended the list.</summary>
+		internal bool ProcessChar(char c)
+		{
+			if (char.IsLetterOrDigit(c))
+			{
+				typed += c;
+				Area.InsertString(c.ToString());
+				for (int i = 0; i < Items.Count; i++)
+				{
+					if (((ICompletionData)Items[i]).Text[0].StartsWith(typed, System.StringComparison.OrdinalIgnoreCase))
+					{
+						SelectedIndex = i;
+						break;
+					}
+				}
+				return true;
+			}
+			Close();
+			if (CompletionFinished != null)
+				CompletionFinished(c);
+			return false;
+		}
+	}
+}
