@@ -488,6 +488,14 @@ namespace ILIDE
 			if (IntelliSense.noIS)
 				return;
 
+			// The declarations are read from the whole text: at the first key (the text as loaded)
+			// and when a line is ended, never from a half-typed line.
+			if (parser==null || e.KeyChar=='\r')
+			{
+				parser=new Global();
+				parser.Fill(textEdit.Text,0);
+			}
+
 			//Asigna los datos del parser
 			IntelliSense.parser=parser;
 			
