@@ -23,8 +23,9 @@ namespace ICSharpCode.TextEditor.Gui.CompletionWindow
 
 	/// <summary>
 	/// Enter, Tab and Insert (or a double-click) run the chosen entry's EnterAction, TabAction and
-	/// InsertAction; Escape closes it. Letters and digits go into the text and select the first
-	/// entry starting with what was typed; any other character ends it through CompletionFinished.
+	/// InsertAction in place of what was typed while it was open; Escape closes it. Letters and
+	/// digits go into the text and select the first entry starting with what was typed; any other
+	/// character ends it through CompletionFinished.
 	/// </summary>
 	public class CompletionWindow : ListBox
 	{
@@ -95,6 +96,8 @@ namespace ICSharpCode.TextEditor.Gui.CompletionWindow
 			Close();
 			if (data == null)
 				return;
+			// The chosen entry takes the place of what was typed while the list was open.
+			Area.Select(Area.Caret.Offset - typed.Length, typed.Length);
 			if (key == Keys.Enter)
 				data.EnterAction(control);
 			else if (key == Keys.Tab)
