@@ -1183,7 +1183,7 @@ namespace Assemblier{
 		public string Real (string rtf)  //Retrieves the non-rtf text
 		{
 			tempRtb.Rtf=rtf;
-			return tempRtb.Text.Trim (new char[]{' '});
+			return tempRtb.Text.Trim (new char[]{' ', '\n'});
 		}
 
         /// <summary>
