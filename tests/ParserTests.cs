@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using ILIDE;
 using Parser;
 using Xunit;
@@ -22,8 +21,9 @@ public class ParserTests
 		if (t is Event v) details = " " + v.Delegate;
 		if (t is Property p) details = " " + p.Type;
 		if (t is Closure k) details = " (" + k.Environment + ")";
-		foreach (object field in new[] { "Generics" }.Select(n => t.GetType().GetField(n)?.GetValue(t)).Where(g => g != null))
-			foreach (GenericSpec g in (ArrayList)field)
+		ArrayList generics = (ArrayList)t.GetType().GetField("Generics")?.GetValue(t);
+		if (generics != null)
+			foreach (GenericSpec g in generics)
 				details += " <" + g.Name + " " + g.Constraint + ">";
 		lines.Add(indent + t.GetType().Name + " " + t.Name + " " + t.StartLine + "-" + t.EndLine + details);
 		foreach (string list in new[] { "Namespaces", "Classes", "Fields", "Events", "Properties", "Methods" })

@@ -47,17 +47,19 @@ static class Ui
 					seen.Add(form);
 					form.Invoke((MethodInvoker)delegate
 					{
-						try
+						if (said.Count < answers.Length)
 						{
-							if (said.Count < answers.Length)
+							try
+							{
 								said.Add(answers[said.Count](form));
+							}
+							catch (Exception e)
+							{
+								said.Add("failed: " + e);
+								form.Close();
+							}
 						}
-						catch (Exception e)
-						{
-							said.Add("failed: " + e);
-							form.Close();
-						}
-						if (seen.Count > answers.Length)
+						else
 						{
 							said.Add("unexpected: " + form.Text + " " + form.GetType().GetField("msgbox_text", Any)?.GetValue(form));
 							form.Close();

@@ -139,9 +139,14 @@ namespace ICSharpCode.TextEditor.Document
 		readonly int endOffset;
 
 		public DefaultSelection(IDocument document, Point startPosition, Point endPosition)
+			: this(document.PositionToOffset(startPosition), document.PositionToOffset(endPosition))
 		{
-			offset = document.PositionToOffset(startPosition);
-			endOffset = document.PositionToOffset(endPosition);
+		}
+
+		internal DefaultSelection(int offset, int endOffset)
+		{
+			this.offset = offset;
+			this.endOffset = endOffset;
 		}
 
 		public int Offset
@@ -181,7 +186,7 @@ namespace ICSharpCode.TextEditor.Document
 			{
 				List<ISelection> selections = new List<ISelection>();
 				if (area.SelectionLength > 0)
-					selections.Add(new DefaultSelection(area.Document, area.Document.OffsetToPosition(area.SelectionStart), area.Caret.Position));
+					selections.Add(new DefaultSelection(area.SelectionStart, area.Caret.Offset));
 				return selections;
 			}
 		}
