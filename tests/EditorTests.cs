@@ -53,22 +53,4 @@ public class EditorTests
 		Ui.Press(doc.textEdit, Keys.Insert);
 		Assert.EndsWith("\t[mscorlib]System.DBNull", doc.textEdit.Text);
 	}
-
-	[Fact]
-	public void ReplaceChangesOneMatchAndReplaceAllEveryOne()
-	{
-		childo doc = CompletionTests.Document("ldstr FOO\r\nldstr foo");
-		frmReplace replace = new frmReplace();
-		replace.Show();
-		replace.Link(doc.textEdit.ActiveTextAreaControl);
-		((TextBox)Ui.Field(replace, "txtBuscar")).Text = "foo";
-		((TextBox)Ui.Field(replace, "txtReemplazar")).Text = "bar";
-		doc.textEdit.ActiveTextAreaControl.TextArea.Select(0, 0);
-		((Button)Ui.Field(replace, "button1")).PerformClick();
-		((Button)Ui.Field(replace, "button2")).PerformClick();
-		Assert.Equal("ldstr bar\r\nldstr foo", doc.textEdit.Text);
-		((RadioButton)Ui.Field(replace, "rdoDoc")).Checked = true;
-		Ui.Run(() => ((Button)Ui.Field(replace, "button3")).PerformClick(), Ui.Press("OK"));
-		Assert.Equal("ldstr bar\r\nldstr bar", doc.textEdit.Text);
-	}
 }

@@ -297,7 +297,7 @@ public class frmReplace : System.Windows.Forms.Form
 					offset = area.Caret.Offset;
 					if(area.SelectionManager.SelectedText.ToUpper() == txtBuscar.Text.ToUpper())
 					{
-						offset = area.SelectionManager.SelectionCollection[0].EndOffset + 1;
+						offset = area.SelectionManager.SelectionCollection[0].EndOffset;
 					}
 					size = area.Document.TextLength;
 					len = size - offset;
@@ -406,7 +406,7 @@ public class frmReplace : System.Windows.Forms.Form
 				offset = area.Caret.Offset;
 				if(area.SelectionManager.SelectedText.ToUpper() == txtBuscar.Text.ToUpper())
 				{
-					offset = area.SelectionManager.SelectionCollection[0].EndOffset + 1;
+					offset = area.SelectionManager.SelectionCollection[0].EndOffset;
 				}
 				size = area.Document.TextLength;
 				len = size - offset;
