@@ -16,6 +16,18 @@ public class DocumentTests
 		return control.ContextMenu.MenuItems;
 	}
 
+	/// <summary>An assembly explorer on a window of its own, showing the program's assembly.</summary>
+	static assemblyexplorer Explorer()
+	{
+		new MainForm();
+		assemblyexplorer explorer = new assemblyexplorer();
+		Form host = new Form();
+		host.Controls.Add(explorer);
+		host.Show();
+		Ui.Run(() => explorer.DrawAssembly(typeof(Parser.Data).Assembly.Location));
+		return explorer;
+	}
+
 	[Fact]
 	public void DocumentsAreTabsOfTheMainWindow()
 	{
@@ -44,12 +56,7 @@ public class DocumentTests
 	[Fact]
 	public void ExplorerGroupsATypesMembersAndDisassemblesOne()
 	{
-		new MainForm();
-		assemblyexplorer explorer = new assemblyexplorer();
-		Form host = new Form();
-		host.Controls.Add(explorer);
-		host.Show();
-		Ui.Run(() => explorer.DrawAssembly(typeof(Parser.Data).Assembly.Location));
+		assemblyexplorer explorer = Explorer();
 		TreeView tree = (TreeView)Ui.Field(explorer, "treeAssemblies");
 		List<TreeNode> nodes = new List<TreeNode>();
 		Action<TreeNodeCollection> walk = null;
@@ -66,6 +73,8 @@ public class DocumentTests
 		Assert.Equal("Fields", members.Items.Cast<ListViewItem>().First(i => i.Text == "Count").Group.Header);
 
 		fill.Selected = true;
+		Assert.Equal("Fill", ((Control)Ui.Field(explorer, "lblOne")).Text);
+		Assert.Equal("void Fill ( string , int32  )", ((Control)Ui.Field(explorer, "lblTwo")).Text.Trim());
 		MenuItem disassemble = RightClick(members).Cast<MenuItem>().Single();
 		Assert.Equal("Disassemble", disassemble.Text);
 		Assert.True(disassemble.Enabled);
@@ -73,5 +82,39 @@ public class DocumentTests
 		string shown = ((Control)Ui.Field(IntelliSense.DisForm, "txtDis")).Text;
 		Assert.Contains("Fill (string text, int32 initLine)", shown);
 		Assert.DoesNotContain("CLASS MEMBERS", shown);
+	}
+
+	[Fact]
+	public void ExplorerTreeDisassemblesTheAssemblyAndATypeAndSavesAResource()
+	{
+		assemblyexplorer explorer = Explorer();
+		TreeView tree = (TreeView)Ui.Field(explorer, "treeAssemblies");
+		Control shown = (Control)Ui.Field(IntelliSense.DisForm, "txtDis");
+
+		tree.SelectedNode = tree.Nodes[0];
+		MenuItem item = RightClick(tree).Cast<MenuItem>().Single();
+		Assert.Equal("Disassemble", item.Text);
+		item.PerformClick();
+		Assert.Contains(".assembly 'ILIDE'", shown.Text);
+		Assert.DoesNotContain(".class", shown.Text);
+
+		TreeNode parser = tree.Nodes[0].Nodes.Cast<TreeNode>().Last().Nodes.Cast<TreeNode>().First(n => n.Text == "Parser");
+		tree.SelectedNode = parser.Nodes.Cast<TreeNode>().First(n => n.Text == "Data");
+		RightClick(tree);
+		item.PerformClick();
+		Assert.StartsWith("  .class public auto ansi beforefieldinit Data", shown.Text);
+		Assert.Equal("Disassembled [ILIDE.exe]Parser.Data", IntelliSense.DisForm.Text);
+
+		tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "{Resources}").Nodes.Cast<TreeNode>().First(n => n.Text == "ILIDE.strings.resources");
+		RightClick(tree);
+		Assert.Equal("Save resource...", item.Text);
+		string saved = System.IO.Path.Combine(Ui.NewFolder(), "strings.resources");
+		Ui.Run(() => item.PerformClick(), Ui.Choose((FileDialog)Ui.Field(explorer, "sD"), saved));
+		System.IO.MemoryStream expected = new System.IO.MemoryStream();
+		typeof(Parser.Data).Assembly.GetManifestResourceStream("ILIDE.strings.resources").CopyTo(expected);
+		Assert.Equal(expected.ToArray(), System.IO.File.ReadAllBytes(saved));
+
+		explorer.Clear();
+		Assert.Empty(tree.Nodes);
 	}
 }
