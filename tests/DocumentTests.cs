@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Assemblier;
@@ -26,6 +25,14 @@ public class DocumentTests
 		host.Show();
 		Ui.Run(() => explorer.DrawAssembly(typeof(Parser.Data).Assembly.Location));
 		return explorer;
+	}
+
+	/// <summary>The node of the type Parser.Data: assembly, module, namespace Parser, type Data.</summary>
+	static TreeNode ParserData(TreeView tree)
+	{
+		TreeNode module = tree.Nodes[0].Nodes.Cast<TreeNode>().Last();
+		TreeNode parser = module.Nodes.Cast<TreeNode>().First(n => n.Text == "Parser");
+		return parser.Nodes.Cast<TreeNode>().First(n => n.Text == "Data");
 	}
 
 	[Fact]
@@ -58,11 +65,7 @@ public class DocumentTests
 	{
 		assemblyexplorer explorer = Explorer();
 		TreeView tree = (TreeView)Ui.Field(explorer, "treeAssemblies");
-		List<TreeNode> nodes = new List<TreeNode>();
-		Action<TreeNodeCollection> walk = null;
-		walk = level => { foreach (TreeNode node in level) { nodes.Add(node); walk(node.Nodes); } };
-		walk(tree.Nodes);
-		Ui.Run(() => tree.SelectedNode = nodes.First(n => n.Text == "Data" && n.Parent.Text == "Parser"));
+		Ui.Run(() => tree.SelectedNode = ParserData(tree));
 
 		ListView members = (ListView)Ui.Field(explorer, "listI");
 		string[] groups = members.Groups.Cast<ListViewGroup>().Select(g => g.Header).ToArray();
@@ -98,8 +101,7 @@ public class DocumentTests
 		Assert.Contains(".assembly 'ILIDE'", shown.Text);
 		Assert.DoesNotContain(".class", shown.Text);
 
-		TreeNode parser = tree.Nodes[0].Nodes.Cast<TreeNode>().Last().Nodes.Cast<TreeNode>().First(n => n.Text == "Parser");
-		tree.SelectedNode = parser.Nodes.Cast<TreeNode>().First(n => n.Text == "Data");
+		tree.SelectedNode = ParserData(tree);
 		RightClick(tree);
 		item.PerformClick();
 		Assert.StartsWith("  .class public auto ansi beforefieldinit Data", shown.Text);

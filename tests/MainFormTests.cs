@@ -7,11 +7,6 @@ using Xunit;
 
 public class MainFormTests
 {
-	static Button Button(Form form, string name)
-	{
-		return (Button)Ui.Field(form, name);
-	}
-
 	/// <summary>File > New's dialog makes a project of the kind at that index.</summary>
 	public static childo NewProject(MainForm main, string folder, string name, int kind)
 	{
@@ -20,7 +15,7 @@ public class MainFormTests
 		((TextBox)Ui.Field(dialog, "txtNombre")).Text = name;
 		((TextBox)Ui.Field(dialog, "txtCarpeta")).Text = folder;
 		((ListView)Ui.Field(dialog, "listView1")).Items[kind].Selected = true;
-		Button(dialog, "button1").PerformClick();
+		Ui.Click(dialog, "button1");
 		return main.ActiveDocument;
 	}
 
@@ -56,11 +51,11 @@ public class MainFormTests
 		main.Show();
 		frmNew dialog = new frmNew(main.dCon, main);
 		dialog.Show();
-		var said = Ui.Run(() => Button(dialog, "button1").PerformClick(), Ui.Press("OK"));
+		var said = Ui.Run(() => Ui.Click(dialog, "button1"), Ui.Press("OK"));
 		Assert.Equal("Enter a name for the project.", said[0]);
 		((TextBox)Ui.Field(dialog, "txtNombre")).Text = "X";
 		((TextBox)Ui.Field(dialog, "txtCarpeta")).Text = Ui.NewFolder();
-		said = Ui.Run(() => Button(dialog, "button1").PerformClick(), Ui.Press("OK"));
+		said = Ui.Run(() => Ui.Click(dialog, "button1"), Ui.Press("OK"));
 		Assert.Equal("Choose the kind of project.", said[0]);
 		Assert.Equal(0, main.dCon.TabPages.Count);
 	}
@@ -139,7 +134,7 @@ public class MainFormTests
 			((RadioButton)Ui.Field(form, "radioButton2")).Checked = true;
 			((TextBox)Ui.Field(form, "txtKey")).Text = "MyKeys";
 			((ListBox)Ui.Field(form, "listBox1")).Items.Add("logo.png");
-			Button(form, "button5").PerformClick();
+			Ui.Click(form, "button5");
 			return "";
 		});
 		main.Menu.MenuItems[0].MenuItems[2].PerformClick();

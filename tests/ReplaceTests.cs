@@ -16,33 +16,28 @@ public class ReplaceTests
 		return replace;
 	}
 
-	static void Click(frmReplace replace, string button)
-	{
-		((Button)Ui.Field(replace, button)).PerformClick();
-	}
-
 	[Fact]
 	public void FindNextSelectsEachMatchThenSaysThereAreNoMore()
 	{
 		childo doc = CompletionTests.Document("ldstr FOO\r\nldstr foo");
 		TextBox area = doc.textEdit.ActiveTextAreaControl.TextArea;
 		frmReplace replace = Linked(doc, "foo", "bar");
-		Click(replace, "button1");
+		Ui.Click(replace, "button1");
 		Assert.Equal(6, area.SelectionStart);
 		Assert.Equal("FOO", area.SelectedText);
-		Click(replace, "button1");
+		Ui.Click(replace, "button1");
 		Assert.Equal("foo", area.SelectedText);
-		Assert.Equal(new[] { "There are no more matches." }, Ui.Run(() => Click(replace, "button1"), Ui.Press("OK")));
+		Assert.Equal(new[] { "There are no more matches." }, Ui.Run(() => Ui.Click(replace, "button1"), Ui.Press("OK")));
 		((RadioButton)Ui.Field(replace, "rdoCursor")).Checked = true;
-		Assert.Equal(new[] { "There are no more matches." }, Ui.Run(() => Click(replace, "button1"), Ui.Press("OK")));
+		Assert.Equal(new[] { "There are no more matches." }, Ui.Run(() => Ui.Click(replace, "button1"), Ui.Press("OK")));
 
 		((CheckBox)Ui.Field(replace, "chkCase")).Checked = true;
 		((TextBox)Ui.Field(replace, "txtBuscar")).Text = "FOO";
 		((RadioButton)Ui.Field(replace, "rdoSel")).Checked = true;
 		area.Select(11, 9);
-		Assert.Equal(new[] { "The text was not found." }, Ui.Run(() => Click(replace, "button1"), Ui.Press("OK")));
+		Assert.Equal(new[] { "The text was not found." }, Ui.Run(() => Ui.Click(replace, "button1"), Ui.Press("OK")));
 		area.Select(0, 9);
-		Click(replace, "button1");
+		Ui.Click(replace, "button1");
 		Assert.Equal(6, area.SelectionStart);
 	}
 
@@ -51,8 +46,8 @@ public class ReplaceTests
 	{
 		childo doc = CompletionTests.Document("ldstr FOO\r\nldstr foo");
 		frmReplace replace = Linked(doc, "foo", "bar");
-		Click(replace, "button1");
-		Click(replace, "button2");
+		Ui.Click(replace, "button1");
+		Ui.Click(replace, "button2");
 		Assert.Equal("ldstr bar\r\nldstr foo", doc.textEdit.Text);
 		Assert.Equal("foo", doc.textEdit.ActiveTextAreaControl.TextArea.SelectedText);
 	}
@@ -63,7 +58,7 @@ public class ReplaceTests
 		childo doc = CompletionTests.Document("ldstr FOO\r\nldstr foo");
 		frmReplace replace = Linked(doc, "foo", "bar");
 		((RadioButton)Ui.Field(replace, "rdoDoc")).Checked = true;
-		Ui.Run(() => Click(replace, "button3"), Ui.Press("OK"));
+		Ui.Run(() => Ui.Click(replace, "button3"), Ui.Press("OK"));
 		Assert.Equal("ldstr bar\r\nldstr bar", doc.textEdit.Text);
 	}
 }

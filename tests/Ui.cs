@@ -28,6 +28,12 @@ static class Ui
 		owner.GetType().GetMethod(name, Any).Invoke(owner, args);
 	}
 
+	/// <summary>Clicks the owner's button of that field name.</summary>
+	public static void Click(object owner, string button)
+	{
+		((Button)Field(owner, button)).PerformClick();
+	}
+
 	/// <summary>Runs the action, answering each modal window that opens with the next answer;
 	/// gives what each answered window said.</summary>
 	public static List<string> Run(Action action, params Func<Form, string>[] answers)
