@@ -38,9 +38,14 @@ public class ToolsTests
 	[Fact]
 	public void CompileBuildsWithIlasmAndShowsItsErrors()
 	{
+		// A bare .il, opened as File > Open opens it, gets a project file at its first compile.
 		string folder = Ui.NewFolder();
-		childo doc = Project(folder, Hello, ProjectTypes.Exe);
-		string result = Ui.Run(() => doc.Compile(), Ui.Result)[0];
+		File.WriteAllText(Path.Combine(folder, "Hello.il"), Hello);
+		MainForm main = new MainForm();
+		main.Show();
+		Ui.Run(() => main.OpenIL(), Ui.Choose((FileDialog)Ui.Field(main, "oD"), Path.Combine(folder, "Hello.il")));
+		childo doc = main.ActiveDocument;
+		string result = Ui.Run(() => doc.Compile(), Ui.Press("Yes"), Ui.Result)[1];
 		Assert.StartsWith("Successful compilation|True|", result);
 		Assert.Equal("Hi", Mono(Path.Combine(folder, "Hello.exe")).Trim());
 

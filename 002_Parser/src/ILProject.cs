@@ -7,7 +7,7 @@ public class ILProject
 	public ProjectTypes ProjectType;
 	public bool Debug;
 	public string[] Resources;
-	public string[] ExtFiles;
+	public string[] ExtFiles = new string[] {};
 	public KeyTypes KeyType;
 	public string Key;
 	public bool IsILX;
