@@ -450,7 +450,8 @@ namespace MyFormProject
 		}
 		private void MenuItem2Click(object sender, System.EventArgs e)
 		{
-			new frmNew(dCon, this).ShowDialog();
+			using (frmNew fn = new frmNew(dCon, this))
+				fn.ShowDialog();
 		}
 		/// <summary>
 		/// Opens either a project file or a bare IL file through the same marker test used at
