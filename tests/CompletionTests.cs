@@ -40,6 +40,16 @@ public class CompletionTests
 	}
 
 	[Fact]
+	public void TheListIsSeenAtTheEndOfALongScrolledDocument()
+	{
+		childo doc = Document(".assembly extern mscorlib {}\r\n" + string.Concat(Enumerable.Repeat("\tnop\r\n", 200)));
+		doc.textEdit.ActiveTextAreaControl.TextArea.ScrollToCaret();
+		Ui.Type(doc.textEdit, "call [mscorlib]");
+		CompletionWindow list = doc.textEdit.Controls.OfType<CompletionWindow>().Single();
+		Assert.True(doc.textEdit.ClientRectangle.Contains(list.Bounds), list.Bounds + " outside " + doc.textEdit.ClientRectangle);
+	}
+
+	[Fact]
 	public void CompletionOffersWhatTheDocumentAndItsAssembliesDeclare()
 	{
 		childo doc = Document(Source);

@@ -61,7 +61,16 @@ namespace ICSharpCode.TextEditor.Gui.CompletionWindow
 			Items.AddRange(data);
 			SelectedIndex = 0;
 			Point caret = Area.GetPositionFromCharIndex(System.Math.Max(0, Area.Caret.Offset - 1));
-			Location = control.PointToClient(Area.PointToScreen(new Point(caret.X, caret.Y + Area.Font.Height)));
+			// Mono adds the scroll offset to GetPositionFromCharIndex where it should take it away;
+			// the first character, at the top left when nothing is scrolled, shows that offset.
+			Point origin = Area.GetPositionFromCharIndex(0);
+			caret.Offset(-2 * origin.X, -2 * origin.Y);
+			Point below = control.PointToClient(Area.PointToScreen(new Point(caret.X, caret.Y + Area.Font.Height)));
+			// Where there is no room below the caret's line, the list stands above it.
+			if (below.Y + Height > control.ClientSize.Height)
+				below.Y = System.Math.Max(0, below.Y - Area.Font.Height - Height);
+			below.X = System.Math.Max(0, System.Math.Min(below.X, control.ClientSize.Width - Width));
+			Location = below;
 			if (Area.Completion != null)
 				Area.Completion.Close();
 			Area.Completion = this;

@@ -168,6 +168,8 @@ namespace ICSharpCode.TextEditor
 				history.Add(Text);
 				step++;
 			}
+			// The TextBox redraws only the changed line; the lines after it may have moved.
+			Invalidate();
 			base.OnTextChanged(e);
 		}
 
