@@ -109,7 +109,7 @@ public class MainFormTests
 		main.Show();
 		childo doc = new childo();
 		doc.Text = "decompiled";
-		doc.Project = new ILProject { Output = "", Resources = new string[0], ExtFiles = new string[0], Key = "" };
+		doc.Project = new ILProject { Output = "", Resources = new string[0], Key = "" };
 		main.AddDocument(doc);
 		doc.textEdit.Text = ".assembly D {}";
 		string target = Path.Combine(Ui.NewFolder(), "Kept.ilproj");

@@ -18,7 +18,7 @@ public class ToolsTests
 		childo doc = CompletionTests.Document(source);
 		doc.Text = "Hello";
 		doc.Path = folder;
-		doc.Project = new ILProject { Output = "", ProjectType = type, Resources = new string[0], ExtFiles = new string[0], Key = "" };
+		doc.Project = new ILProject { Output = "", ProjectType = type, Resources = new string[0], Key = "" };
 		doc.ILSaved = true;
 		doc.ProjSaved = true;
 		return doc;
