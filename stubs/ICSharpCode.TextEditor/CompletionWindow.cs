@@ -24,8 +24,8 @@ namespace ICSharpCode.TextEditor.Gui.CompletionWindow
 	/// <summary>
 	/// Enter, Tab and Insert (or a double-click) run the chosen entry's EnterAction, TabAction and
 	/// InsertAction in place of what was typed while it was open; Escape closes it. Letters and
-	/// digits go into the text and select the first entry starting with what was typed; any other
-	/// character ends it through CompletionFinished.
+	/// digits go into the text and select the entry that is what was typed, else the first starting
+	/// with it; any other character ends it through CompletionFinished.
 	/// </summary>
 	public class CompletionWindow : ListBox
 	{
@@ -143,14 +143,20 @@ namespace ICSharpCode.TextEditor.Gui.CompletionWindow
 			{
 				typed += c;
 				Area.InsertString(c.ToString());
+				int first = -1;
 				for (int i = 0; i < Items.Count; i++)
 				{
-					if (((ICompletionData)Items[i]).Text[0].StartsWith(typed, System.StringComparison.OrdinalIgnoreCase))
+					string text = ((ICompletionData)Items[i]).Text[0];
+					if (string.Equals(text, typed, System.StringComparison.OrdinalIgnoreCase))
 					{
-						SelectedIndex = i;
+						first = i;
 						break;
 					}
+					if (first < 0 && text.StartsWith(typed, System.StringComparison.OrdinalIgnoreCase))
+						first = i;
 				}
+				if (first >= 0)
+					SelectedIndex = first;
 				return true;
 			}
 			Close();
