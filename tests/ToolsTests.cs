@@ -68,10 +68,48 @@ public class ToolsTests
 		Assert.Equal("Hi", Mono(Path.Combine(doc.CompilePath, "Hello.exe")).Trim());
 		doc.textEdit.Text = "ret(";
 		Assert.Contains("Hello.il", doc.Run());
+		doc.Project.IsILX = true;
+		doc.textEdit.Text = Hello;
+		Assert.Equal("___OK___", doc.Run());
 		doc.Project.ProjectType = ProjectTypes.Dll;
 		string result = "";
 		Ui.Run(() => result = doc.Run(), Ui.Press("OK"));
 		Assert.Equal("___DLL___", result);
+	}
+
+	[Fact]
+	public void CompileOfAnExtendedProjectRunsItsCompilerWithTheProjectsOptions()
+	{
+		string folder = Ui.NewFolder();
+		childo doc = Project(folder, Hello, ProjectTypes.Exe);
+		doc.Project.IsILX = true;
+		doc.Project.KeyType = KeyTypes.String;
+		doc.Project.Key = "MyKeys";
+		File.WriteAllText(Path.Combine(folder, "notes.txt"), "");
+		doc.Project.ExtFiles = new[] { "notes.txt" };
+		doc.Project.Output = Directory.CreateDirectory(Path.Combine(folder, "out")).FullName;
+		IntelliSense.ILXSupport = true;
+		try
+		{
+			// A compiler that writes nothing and exits with 0 has built the project.
+			IntelliSense.ILXComp = "/bin/true";
+			Assert.StartsWith("Successful compilation|True|", Ui.Run(() => doc.Compile(), Ui.Result)[0]);
+			IntelliSense.ILXComp = "/bin/echo";
+			Assert.Contains("-o " + Path.Combine(folder, "out", "Hello.exe") + " --keyfile MyKeys " + Path.Combine(folder, "Hello.ilx"),
+				Ui.Run(() => doc.Compile(), Ui.Result)[0]);
+		}
+		finally
+		{
+			IntelliSense.ILXSupport = false;
+			IntelliSense.ILXComp = "";
+		}
+	}
+
+	[Fact]
+	public void CompileOfAWindowNeverSavedAsksForASave()
+	{
+		MyForm.frmChild child = new MyForm.frmChild { Project = new ILProject() };
+		Assert.Contains("you must save it", Ui.Run(() => child.Compile(), Ui.Press("OK"))[0]);
 	}
 
 	[Fact]

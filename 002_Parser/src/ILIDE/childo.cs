@@ -232,11 +232,10 @@ namespace ILIDE
 					Process p=new Process();
 					p.StartInfo=psi;          
 					p.Start();             
-					// The process is awaited before its output is read; a very large output can
+					// The output is read before the process is awaited, so a large output cannot
 					// fill the pipe and keep the process from exiting.
-					p.WaitForExit();        			
-			
 					string result=message+p.StandardOutput.ReadToEnd();						
+					p.WaitForExit();        			
 					frmCompile fc=new frmCompile();
 					fc.textBox1.Text=result;
 					// Only exit code 1 counts as failure; any other code is reported as success.
@@ -286,12 +285,11 @@ namespace ILIDE
 							(OutPath,this.Text+".exe")+"\"";
 					if (Project.Debug)
 						res+=" --debug";
-					// Key value follows the option with no separating space, exactly as written
-					// here.
+					// The key value is a separate argument after the option.
 					if (Project.KeyType==KeyTypes.String)
-						res+=" --keyfile"+Project.Key;
+						res+=" --keyfile "+Project.Key;
 					if (Project.KeyType==KeyTypes.File)
-						res+=" --keyfile\""+System.IO.Path.Combine
+						res+=" --keyfile \""+System.IO.Path.Combine
 							(this.Path,Project.Key)+"\"";
 					res+=" \""+System.IO.Path.Combine
 						(this.Path,this.Text+".ilx")+"\"";
@@ -307,15 +305,17 @@ namespace ILIDE
 					Process p=new Process();
 					p.StartInfo=psi;          
 					p.Start();             
-					p.WaitForExit();        			
-			
+					// Errors are read on another thread while the output is read here, so neither
+					// pipe can fill and keep the compiler from exiting.
+					System.Threading.Tasks.Task<string> errors=p.StandardError.ReadToEndAsync();
 					string result=message
-						+p.StandardOutput.ReadToEnd()+p.StandardError.ReadToEnd();						
+						+p.StandardOutput.ReadToEnd()+errors.Result;						
+					p.WaitForExit();        			
 					frmCompile fc=new frmCompile();
 					fc.textBox1.Text=result;
-					// This compiler is treated as failed on exit code 1 or on any output at all,
-					// so warnings also mark the build as failed.
-					if (p.ExitCode==1 || result.Trim()!="")
+					// This compiler is treated as failed on exit code 1 or on any output of its own
+					// (the file copy notes before it aside), so warnings also mark the build as failed.
+					if (p.ExitCode==1 || result.Substring(message.Length).Trim()!="")
 					{
 						fc.pictBien.Visible=false;
 						fc.lblResult.Text=resx.GetString("ErrorComp");
@@ -360,18 +360,29 @@ namespace ILIDE
 		/// </summary>
 		public void Save()
 		{
-			// Already-saved branch: writes the project file and the source file into the existing
-			// Path.
+			// Already-saved branch: writes the source file and then the project file into the
+			// existing Path, so a project file that cannot be written loses no source.
 			if (this.ILSaved)
 			{
 				try
 				{
+					//Creamos el Archivo
+					string Archivo=System.IO.Path.Combine(this.Path,this.Text+".il");
+					// Extended projects save to ".ilx", matching the file name the extended
+					// compiler is given.
+					if (Project.IsILX)
+						Archivo+="x";
+					StreamWriter sw=new StreamWriter(Archivo);					
+					sw.Write(textEdit.Text);
+					sw.Flush();
+					sw.Close();		
+
 					//Se pregunta si se crea un Archivo ILIDE# cuando
 					//se abrio un archivo ILAsm en vez de un ILIDE#
 					if (!ProjSaved)
 					{
 						// The source was opened without a project file; declining still writes the
-						// source below, just without a project.
+						// source above, just without a project.
 						DialogResult res=MessageBox.Show(resx.GetString("CreateProject"), 
 							"ILIDE#",MessageBoxButtons.YesNo,MessageBoxIcon.Question);
 						if (res==DialogResult.Yes)
@@ -384,17 +395,6 @@ namespace ILIDE
 					{
 						SaveProject();
 					}
-
-					//Creamos el Archivo
-					string Archivo=System.IO.Path.Combine(this.Path,this.Text+".il");
-					// Extended projects save to ".ilx", matching the file name the extended
-					// compiler is given.
-					if (Project.IsILX)
-						Archivo+="x";
-					StreamWriter sw=new StreamWriter(Archivo);					
-					sw.Write(textEdit.Text);
-					sw.Flush();
-					sw.Close();		
 				}
 				catch
 				{
@@ -578,8 +578,9 @@ namespace ILIDE
 					di.Create();
 
 				//Realizar la Compilación
+				// The source is the file Save wrote: ".ilx" for an extended project.
 				string res="\""+System.IO.Path.Combine
-					(this.Path,this.Text+".il")+"\" /nologo";
+					(this.Path,this.Text+(Project.IsILX ? ".ilx" : ".il"))+"\" /nologo";
 				try
 				{
 					foreach(string File in Project.ExtFiles)
@@ -623,9 +624,8 @@ namespace ILIDE
 				Process p=new Process();
 				p.StartInfo=psi;          
 				p.Start();             
-				p.WaitForExit();        			
-			
 				string result=p.StandardOutput.ReadToEnd();						
+				p.WaitForExit();        			
 				// Returns the assembler output as the error text on exit code 1; callers tell
 				// success apart by the "___OK___" marker.
 				if (p.ExitCode==1)

@@ -66,7 +66,7 @@ namespace MyForm
 
 		public void Compile() {
 			try{
-				if(Decomp) {
+				if(Decomp || !ILSaved) {
 					MessageBox.Show("Before you could compile a decompiled project, you must save it.", "You must save the project", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				}else{
 					// ilasm reads the source from disk, so the editor text is written out first to
@@ -127,6 +127,12 @@ namespace MyForm
 		public void Save() {
 			if(ILSaved) {
 				try {	
+					string sef = System.IO.Path.Combine(Path, this.Text+".il");
+					StreamWriter fileW = new StreamWriter(sef);
+					fileW.Write(textEdit.Text);
+					fileW.Flush();
+					fileW.Close();
+
 					DialogResult dialog;
 					// The first save asks whether to create a project file. Once that is accepted,
 					// later saves rewrite it without asking.
@@ -139,12 +145,6 @@ namespace MyForm
 					}else{
 						this.SaveProject();
 					}
-
-					string sef = System.IO.Path.Combine(Path, this.Text+".il");
-					StreamWriter fileW = new StreamWriter(sef);
-					fileW.Write(textEdit.Text);
-					fileW.Flush();
-					fileW.Close();
 				}catch(Exception ex) {
 					MessageBox.Show(ex.Message, "Error creating project", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
