@@ -57,6 +57,10 @@ public class MainFormTests
 		((TextBox)Ui.Field(dialog, "txtCarpeta")).Text = Ui.NewFolder();
 		said = Ui.Run(() => Ui.Click(dialog, "button1"), Ui.Press("OK"));
 		Assert.Equal("Choose the kind of project.", said[0]);
+		((ListView)Ui.Field(dialog, "listView1")).Items[1].Selected = true;
+		((TextBox)Ui.Field(dialog, "txtCarpeta")).Text = "";
+		said = Ui.Run(() => Ui.Click(dialog, "button1"), Ui.Press("OK"));
+		Assert.Equal("The project folder could not be created.", said[0]);
 		Assert.Equal(0, main.dCon.TabPages.Count);
 	}
 

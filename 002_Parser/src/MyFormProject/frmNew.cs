@@ -240,8 +240,13 @@ namespace MyFormProject
 				MessageBox.Show(resx.GetString ("SelectName"),"ILIDE#",MessageBoxButtons.OK,MessageBoxIcon.Error);
 				return;
 			}
-			// An empty folder text makes the DirectoryInfo constructor throw. This happens outside
-			// any try block, so the exception reaches the caller.
+			// An empty folder text would make the DirectoryInfo constructor throw, so it is refused
+			// as a folder that cannot be created.
+			if(txtCarpeta.Text.Trim()=="")
+			{
+				MessageBox.Show(resx.GetString ("BadFolder"),"ILIDE#",MessageBoxButtons.OK,MessageBoxIcon.Error);
+				return;
+			}
 			System.IO.DirectoryInfo info = new System.IO.DirectoryInfo(txtCarpeta.Text);
 			if(!info.Exists)
 			{
@@ -480,7 +485,7 @@ namespace MyFormProject
 				//Cierra este cuadro de diálogo
 				this.Close();
 				//Guarda los habituales
-				((MainForm)this.vincul.Parent).WhereCreate = fbD.SelectedPath;
+				((MainForm)this.vincul.Parent).WhereCreate = txtCarpeta.Text;
 				// The child is saved after the dialog has closed. It works from its own Path and
 				// Project, not from this form's controls.
 				child.Save();
@@ -691,7 +696,7 @@ namespace MyFormProject
 				//Cierra formularios
 				this.Close();
 				//Asigna variables habituales
-				((MainForm)this.vincul.Parent).WhereCreate = fbD.SelectedPath;
+				((MainForm)this.vincul.Parent).WhereCreate = txtCarpeta.Text;
 				
 			}
 			catch(Exception ex1)
@@ -842,7 +847,7 @@ namespace MyFormProject
 				//Cierra el formulario actual
 				this.Close();
 				//Asigna variables extra
-				((MainForm)this.vincul.Parent).WhereCreate = fbD.SelectedPath;
+				((MainForm)this.vincul.Parent).WhereCreate = txtCarpeta.Text;
 				
 			}
 			catch(Exception ex1)
@@ -1037,7 +1042,7 @@ namespace MyFormProject
 				//Cierra este cuadro de diálogo
 				this.Close();
 				//Guarda los habituales
-				((MainForm)this.vincul.Parent).WhereCreate = fbD.SelectedPath;
+				((MainForm)this.vincul.Parent).WhereCreate = txtCarpeta.Text;
 				child.Save();
 
 			}
