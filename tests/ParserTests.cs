@@ -26,7 +26,7 @@ public class ParserTests
 			foreach (GenericSpec g in generics)
 				details += " <" + g.Name + " " + g.Constraint + ">";
 		lines.Add(indent + t.GetType().Name + " " + t.Name + " " + t.StartLine + "-" + t.EndLine + details);
-		foreach (string list in new[] { "Namespaces", "Classes", "Fields", "Events", "Properties", "Methods" })
+		foreach (string list in new[] { "Namespaces", "Classes", "Fields", "Events", "Properties", "Methods", "Closures", "Classunions", "Alternatives" })
 		{
 			ArrayList children = (ArrayList)t.GetType().GetField(list)?.GetValue(t);
 			if (children != null && !(t is Global))
@@ -66,9 +66,10 @@ public class ParserTests
 			"Module Sample.exe 10-10",
 			"Resource Pictures 12-13",
 			"File Helper.dll 14-14",
-			"Data Block 15-15 int32 7",
-			"Field Counter 16-16 int32 DataLabel Block",
+			"Data Batch 15-15 int32 7",
+			"Field Counter 16-16 int32 DataLabel Batch",
 			"Field Limit 17-17 int32 Value int32(10)",
+			"Field Last 75-75 int32 Normal ",
 			"Method Add 19-23 int32 (int32 a, int32 b)",
 			"Namespace Outer 0-0",
 			"  Namespace Inner 24-53",
@@ -81,8 +82,16 @@ public class ParserTests
 			"      Property Size 32-33 int32",
 			"      Method Pick 35-39 !!T (!!T item) <!0 T>",
 			"    Class List 44-46 Object extends [mscorlib]System.Object implements  <!0 T>",
+			"    Class Pair 64-67 Object extends [mscorlib]System.Object implements  <T class [mscorlib]System.IComparable, class [mscorlib]System.IDisposable> <!1 U>",
+			"      Field total 65-65 int32 DataLabel Batch",
+			"    Class One 67-68 Object extends [mscorlib]System.Object implements ",
+			"      Field only 67-67 int32 Normal ",
+			"    Closure Later 69-71 (int32 y)",
+			"    Classunion Either 72-74",
 			"Closure Adder 54-56 (int32 x)",
-			"Classunion Choice 57-59",
+			"Classunion Choice 57-61",
+			"  Alternative None 58-58",
+			"  Alternative Some 59-59",
 		}, Parse(true));
 		Assert.DoesNotContain(Parse(false), line => line.StartsWith("Closure") || line.StartsWith("Classunion"));
 	}

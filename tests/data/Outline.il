@@ -13,8 +13,8 @@
 {
 }
 .file Helper.dll
-.data Block = int32(7)
-.field public static int32 Counter at Block
+.data Batch = int32(7)
+.field public static int32 Counter at Batch
 .field public static int32 Limit = int32(10)
 .method public static int32 Add(int32 a, int32 b) cil managed
 {
@@ -56,4 +56,21 @@
 }
 .classunion Choice
 {
+  .alternative None
+  .alternative Some(int32 x)
 }
+.namespace Outer.Inner
+{
+  .class public Pair<(class [mscorlib]System.IComparable, class [mscorlib]System.IDisposable) T, U> extends [mscorlib]System.Object
+  {
+    .field private static int32 total at Batch
+  }
+  .class public One extends [mscorlib]System.Object { .field public int32 only }
+  .closure Later(int32 y)
+  {
+  }
+  .classunion Either
+  {
+  }
+}
+.field public static int32 Last

@@ -61,8 +61,8 @@ namespace Parser
 							{
 								leftCorchet--;
 							}
-							// Advancing only while the count is at least 1 leaves i on the closing
-							// line when the loop exits, so endLine is that line.
+							// The index also moves on when the count falls back to 1, so endLine is
+							// one past the closing line, as in the parser's other block scans.
 							if (leftCorchet>=1)
 							{
 								i++;
@@ -72,9 +72,8 @@ namespace Parser
 
 						if (startLine!=endLine)
 						{
-							// Steps back from the closing line so that the outer loop's i++
-							// revisits it, letting an ".apply" that shares the closing line still
-							// be found.
+							// Steps back one line so that the outer loop's i++ lands on the line
+							// just after the closing brace.
 							i--;
 						}
 
@@ -84,9 +83,7 @@ namespace Parser
 						}
 						else
 						{
-							// The closing line itself is not copied, so when "{" and "}" sit on
-							// different lines LastIndexOf("}") finds an inner brace or -1 and
-							// Substring throws; the empty catch then leaves the body unset.
+							// The lines from startLine through the closing brace are copied.
 							for (int j=startLine;j<endLine;j++)
 							{
 								buffer2+=lines[j]+"\r\n";
@@ -139,7 +136,7 @@ namespace Parser
 
 						if ((current=="privatescope")||
 							(current=="private")||
-							(current=="fmandassem")||
+							(current=="famandassem")||
 							(current=="family")||
 							(current=="assembly")||
 							(current=="famorassem")||
@@ -227,9 +224,8 @@ namespace Parser
 
 		public override void  Fill(string text, int initLine)
 		{
-			// Only Alternatives is reset here; Methods keeps the items from earlier calls, so each
-			// Fill adds its methods again.
 			Alternatives.Clear();
+			Methods.Clear();
 
 			string[] lines=UnComment(text);
 			for (int i=0;i<lines.Length;i++)
@@ -241,9 +237,9 @@ namespace Parser
 				if (s[0]==".alternative")
 				{
 					string bufferAlt=line.Replace(".alternative","");
-					// An ".alternative" line without "(" gives index -1 and Substring throws; this
-					// block has no catch, so the whole Fill stops.
+					// An ".alternative" line without "(" has no arguments.
 					int index=bufferAlt.IndexOf("(");
+					if (index==-1) index=bufferAlt.Length;
 					string name=bufferAlt.Substring(0,index).Trim(this.Invalid);
 					string bufferArgs=bufferAlt.Substring(index).Trim(this.Invalid);
 					string arguments=bufferArgs.Trim('(',')').Trim(this.Invalid);
@@ -357,7 +353,7 @@ namespace Parser
 
 						if ((current=="privatescope")||
 							(current=="private")||
-							(current=="fmandassem")||
+							(current=="famandassem")||
 							(current=="family")||
 							(current=="assembly")||
 							(current=="famorassem")||

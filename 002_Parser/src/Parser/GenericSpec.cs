@@ -21,7 +21,8 @@ namespace Parser
 			cosa = cosa.Trim( new char[] {'<', '>', ' '} );
 
 			args = new string[0];
-			if (cosa.IndexOf(",") != -1) args	= cosa.Split( new char[] { ',' } );
+			// Commas inside a parenthesized constraint list separate constraints, not parameters.
+			if (cosa.IndexOf(",") != -1) args	= System.Text.RegularExpressions.Regex.Split( cosa, @",(?![^(]*\))" );
 			else args = new string[1] {cosa};
 
 			int count = 0;

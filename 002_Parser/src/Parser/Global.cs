@@ -19,8 +19,6 @@ namespace Parser
         /// <param name="initLine">Initial line</param>
         public override void Fill(string text,int initLine)
         {
-            // Resources, Files, Closures and Classunions are not cleared here, so calling Fill
-            // twice on the same instance appends duplicates to those four lists.
             this.Assemblies.Clear();
             this.AssembliesExtern.Clear();
             this.Modules.Clear();
@@ -30,6 +28,10 @@ namespace Parser
             this.Classes.Clear();
             this.Methods.Clear();
             this.Fields.Clear();
+            this.Resources.Clear();
+            this.Files.Clear();
+            this.Closures.Clear();
+            this.Classunions.Clear();
             try 
             {
                 // Comments are stripped first so a brace or directive inside a comment cannot
@@ -518,21 +520,6 @@ namespace Parser
                                 o.Type=ClassTypes.Delegate;
                             }
 
-                            // A later class with the same name replaces the earlier entry, so a
-                            // class continued in a second declaration keeps only the last one's
-                            // members.
-                            Class remove2=null;
-                            foreach(Class cla in this.Classes)
-                            {
-                                if(cla.Name==o.Name)
-                                {
-                                    remove2=cla;
-                                }
-                            }
-                            if(remove2!=null)
-                            {
-                                this.Classes.Remove(remove2);
-                            }
                             try
                             {
                                 string source="";
@@ -578,6 +565,22 @@ namespace Parser
                                 string generic=classname.Substring(pos1,(pos2-pos1+1));
                                 o.Generics=GenericSpec.ReturnFromSpec(generic);
                                 o.Name=o.Name.Replace(generic,"").Trim();
+                            }
+
+                            // A later class with the same name replaces the earlier entry, so a
+                            // class continued in a second declaration keeps only the last one's
+                            // members.
+                            Class remove2=null;
+                            foreach(Class cla in this.Classes)
+                            {
+                                if(cla.Name==o.Name)
+                                {
+                                    remove2=cla;
+                                }
+                            }
+                            if(remove2!=null)
+                            {
+                                this.Classes.Remove(remove2);
                             }
 
                             this.Classes.Add(o);
@@ -775,7 +778,7 @@ namespace Parser
                     {
                         // Continuation lines starting with "+" are string concatenations; their
                         // quotes are cut so the pieces join into one literal on a single line.
-                        while(lines[i+1].Trim(this.Invalid).IndexOf("+")==0)
+                        while(i+1<lines.Length && lines[i+1].Trim(this.Invalid).IndexOf("+")==0)
                         {
                             
                             //nueva estrategia a partir de .field, solo se evalua el primer string hasta que termina, agregándole los demás
@@ -784,8 +787,7 @@ namespace Parser
                             nextLine=nextLine.TrimStart('\t',' ','+').TrimStart('"');
                             currLine+=nextLine;
                             // Stops when the next line would be the last one, keeping lines[i+1]
-                            // in range; a .field on the very last line still throws on the first
-                            // test, which the outer catch turns into an end of the scan.
+                            // in range.
                             if(lines.Length-2<=i)
                                 break;
                             i++;
@@ -858,10 +860,8 @@ namespace Parser
                         }
                         else if(nofield.LastIndexOf(" at ")>-1)
                         {
-                            // LastIndexOf("at") without spaces matches the last "at" anywhere,
-                            // which can land inside a later word instead of the " at " found
-                            // above.
-                            int small=nofield.LastIndexOf("at");
+                            // small is the "at" of the " at " found above.
+                            int small=nofield.LastIndexOf(" at ")+1;
                             type=nofield.Substring(0,small-1).Trim(this.Invalid);
                             o.FieldType=FieldTypes.DataLabel;
                             value=nofield.Substring(small+3).Trim(this.Invalid);

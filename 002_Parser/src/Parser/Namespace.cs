@@ -19,10 +19,6 @@ namespace Parser
         /// otherwise these lists stay empty.
         /// </summary>
         public ArrayList Closures = new ArrayList();
-        /// <summary>
-        /// Fill never clears this list, even for a new namespace, so calling Fill again on the same
-        /// object appends duplicate entries.
-        /// </summary>
         public ArrayList Classunions = new ArrayList();
 
         /// <summary>
@@ -70,15 +66,15 @@ namespace Parser
                     break;
                 }
             }
-            // A new namespace starts empty: nested namespaces, classes and closures are cleared
-            // before any parsing.
+            // A new namespace starts empty: nested namespaces, classes, closures and class unions
+            // are cleared before any parsing.
             if(!isreplacement)
             {
                 replacement = this;
-                // Class unions are not cleared here; they keep whatever earlier calls added.
                 this.Namespaces.Clear();
                 this.Classes.Clear();
                 this.Closures.Clear();
+                this.Classunions.Clear();
             }
 
             //Begin Analysis
@@ -384,23 +380,6 @@ namespace Parser
                             c.Type = ClassTypes.Delegate;
                         }
 
-                        // The last class already in the merged namespace with the same name is
-                        // replaced by the new one. Names are compared after generic parameters are
-                        // stripped from existing classes but not yet from c.
-                        Class replacement2=null;
-                        foreach(Class cl in replacement.Classes)
-                        {
-                            if(cl.Name == c.Name)
-                            {
-                                replacement2 = cl;
-                            }
-                        }
-
-                        if(replacement2!=null)
-                        {
-                            replacement.Classes.Remove(replacement2);
-                        }
-
                         try
                         {
                             string text2 = "";
@@ -451,6 +430,23 @@ namespace Parser
                             string genericspecifier = disec.Substring(indexStart, indexEnd-indexStart+1);
                             c.Generics = GenericSpec.ReturnFromSpec(genericspecifier);
                             c.Name = c.Name.Replace(genericspecifier, "").Trim();
+                        }
+
+                        // The last class already in the merged namespace with the same name is
+                        // replaced by the new one. Names are compared after generic parameters are
+                        // stripped from both.
+                        Class replacement2=null;
+                        foreach(Class cl in replacement.Classes)
+                        {
+                            if(cl.Name == c.Name)
+                            {
+                                replacement2 = cl;
+                            }
+                        }
+
+                        if(replacement2!=null)
+                        {
+                            replacement.Classes.Remove(replacement2);
                         }
 
                         // The class is added to the merged namespace, which may be a sibling from
@@ -568,7 +564,7 @@ namespace Parser
                             }
                             if(t=="privatescope" ||
                                 t=="private" ||
-                                t=="fmandassem" ||
+                                t=="famandassem" ||
                                 t=="family" ||
                                 t=="assembly" ||
                                 t=="famorassem" ||
@@ -680,15 +676,14 @@ namespace Parser
                         closure2.StartLine = startline + initLine;
                         closure2.EndLine = endline + initLine;
 
-                        // Unlike classes, closures and class unions are filled with startline
-                        // without initLine, so their members are numbered relative to this block.
-                        closure2.Fill(funcline, startline);
+                        // Like classes, closures and class unions are filled with startline+initLine,
+                        // so their members are numbered in file coordinates.
+                        closure2.Fill(funcline, startline+initLine);
 
                     }
                     catch{}
-                    // Closures are added to this object even when a merge target was found, unlike
-                    // classes, which go to the merge target.
-                    Closures.Add(closure2);
+                    // Closures, like classes, go to the merge target.
+                    replacement.Closures.Add(closure2);
                 }
 
                 //classunions
@@ -834,7 +829,7 @@ namespace Parser
                             cu.StartLine = startline + initLine;
                             cu.EndLine = endline + initLine;
 
-                            cu.Fill(text2, startline);
+                            cu.Fill(text2, startline+initLine);
                         }
                         catch{}
 
@@ -852,9 +847,8 @@ namespace Parser
                             cu.Name = cu.Name.Replace(genericspecifier, "").Trim();
                         }
 
-                        // Class unions are added to this object, not to the merge target, so a
-                        // same-named later block does not combine them.
-                        this.Classunions.Add(cu);
+                        // Class unions, like classes, go to the merge target.
+                        replacement.Classunions.Add(cu);
                     }
                     catch{}
                 }

@@ -405,7 +405,7 @@ namespace Parser
 									isMarshall=false;
 								}
 							}
-							if(s=="privatescope" || s=="private" || s=="fmandassem" || s=="family" || s=="assembly" || s=="famorassem" || s=="public" || s=="static" || s=="final" || s=="virtual" || s=="hidebysig" || s=="newslot" || s=="abstract" || s=="specialname" || s=="reqsecobj" || s=="cil" || s=="native" || s=="optil" || s=="runtime" || s=="managed" || s=="unmanaged" || s=="forwardref" || s=="preservesig" || s=="internalcall" || s=="synchronized" || s=="noinlining" || s=="instance" || s=="cdecl" || s=="fastcall" || s=="stdcall" || s=="thiscall" || s=="vararg" || s==".method" || s=="pinned" || s=="explicit" || s=="rtspecialname")
+							if(s=="privatescope" || s=="private" || s=="famandassem" || s=="family" || s=="assembly" || s=="famorassem" || s=="public" || s=="static" || s=="final" || s=="virtual" || s=="hidebysig" || s=="newslot" || s=="abstract" || s=="specialname" || s=="reqsecobj" || s=="cil" || s=="native" || s=="optil" || s=="runtime" || s=="managed" || s=="unmanaged" || s=="forwardref" || s=="preservesig" || s=="internalcall" || s=="synchronized" || s=="noinlining" || s=="instance" || s=="cdecl" || s=="fastcall" || s=="stdcall" || s=="thiscall" || s=="vararg" || s==".method" || s=="pinned" || s=="explicit" || s=="rtspecialname")
 							{
 								removeWords.Add(s);
 							}
@@ -594,7 +594,7 @@ namespace Parser
 										isMarshall2=false;
 									}
 								}
-								if(s=="privatescope" || s=="private" || s=="fmandassem" || s=="family" || s=="assembly" || s=="famorassem" || s=="public" || s=="static" || s=="final" || s=="virtual" || s=="hidebysig" || s=="newslot" || s=="abstract" || s=="specialname" || s=="reqsecobj" || s=="cil" || s=="native" || s=="optil" || s=="runtime" || s=="managed" || s=="unmanaged" || s=="forwardref" || s=="preservesig" || s=="internalcall" || s=="synchronized" || s=="noinlining" || s=="instance" || s=="cdecl" || s=="fastcall" || s=="stdcall" || s=="thiscall" || s=="vararg" || s==".method" || s=="pinned" || s=="explicit" || s=="rtspecialname")
+								if(s=="privatescope" || s=="private" || s=="famandassem" || s=="family" || s=="assembly" || s=="famorassem" || s=="public" || s=="static" || s=="final" || s=="virtual" || s=="hidebysig" || s=="newslot" || s=="abstract" || s=="specialname" || s=="reqsecobj" || s=="cil" || s=="native" || s=="optil" || s=="runtime" || s=="managed" || s=="unmanaged" || s=="forwardref" || s=="preservesig" || s=="internalcall" || s=="synchronized" || s=="noinlining" || s=="instance" || s=="cdecl" || s=="fastcall" || s=="stdcall" || s=="thiscall" || s=="vararg" || s==".method" || s=="pinned" || s=="explicit" || s=="rtspecialname")
 								{
 									removeWords.Add(s);
 								}
@@ -655,9 +655,8 @@ namespace Parser
 
 							met.StartLine=startLine+initLine;
 							met.EndLine=endLine+initLine;
-							// The body offset passed here is startLine, not startLine+initLine as
-							// for nested classes and methods.
-							met.Fill(codeParse,startLine);
+							// The body offset is startLine+initLine, as for nested classes and methods.
+							met.Fill(codeParse,startLine+initLine);
 						}
 						catch{}
 						this.Closures.Add(met);
@@ -781,7 +780,7 @@ namespace Parser
 								codeParse=codeParse.Substring(A+1,Z-A-1);
 								classunion.StartLine=startLine+initLine;
 								classunion.EndLine=endLine+initLine;
-								classunion.Fill(codeParse,startLine);
+								classunion.Fill(codeParse,startLine+initLine);
 							}
 							catch{}
 							string name=classunion.Name;
@@ -808,7 +807,7 @@ namespace Parser
 					// into one line. The closing quote of the part before is trimmed, and the
 					// leading "+" and opening quote of the next part are stripped, so "ab" + "cd"
 					// becomes "abcd".
-					for(;lines[i+1].Trim(Invalid).IndexOf("+")==0;i++)
+					for(;i+1<lines.Length && lines[i+1].Trim(Invalid).IndexOf("+")==0;i++)
 					{
 						line=line.TrimEnd(new char[]{'\r','\n',' '});
 						line=line.TrimEnd(new char[]{'"',});
@@ -886,12 +885,11 @@ namespace Parser
 					}
 					else if(fixedLine.LastIndexOf(" at ")>-1) // es un field con label
 					{
-						int position=fixedLine.LastIndexOf("at");
+						int position=fixedLine.LastIndexOf(" at ")+1;
 						normalPart=fixedLine.Substring(0,position-1).Trim(Invalid);
 						f.FieldType=FieldTypes.DataLabel;
-						// position+3 skips "at" and the space after it. Note that position comes
-						// from LastIndexOf("at") without spaces, which can differ from the " at "
-						// test above.
+						// position is the "at" of the " at " found above; position+3 skips "at"
+						// and the space after it.
 						labelOrValue=fixedLine.Substring(position+3).Trim(Invalid);
 						f.LabelOrValue=labelOrValue;
 					}
