@@ -56,6 +56,7 @@ public class CompletionTests
 		Assert.Contains("System", Offered(doc, "[mscorlib]"));
 		Assert.Contains("Console", Offered(doc, "System."));
 		Assert.Contains("WriteLine", Offered(doc, "Console::"));
+		Assert.Contains("Resize", Offered(doc, "\r[mscorlib]System.Array::"));
 		Assert.Contains("System", Offered(doc, "\r[ms]"));
 		Assert.Contains("Program", Offered(doc, "\rDemo."));
 		string[] members = Offered(doc, "Program::");

@@ -15,24 +15,24 @@ public class DocumentTests
 		return control.ContextMenu.MenuItems;
 	}
 
-	/// <summary>An assembly explorer on a window of its own, showing the program's assembly.</summary>
-	static assemblyexplorer Explorer()
+	/// <summary>An assembly explorer on a window of its own, showing the assembly of that type.</summary>
+	static assemblyexplorer Explorer(Type shown)
 	{
 		new MainForm();
 		assemblyexplorer explorer = new assemblyexplorer();
 		Form host = new Form();
 		host.Controls.Add(explorer);
 		host.Show();
-		Ui.Run(() => explorer.DrawAssembly(typeof(Parser.Data).Assembly.Location));
+		Ui.Run(() => explorer.DrawAssembly(shown.Assembly.Location));
 		return explorer;
 	}
 
-	/// <summary>The node of the type Parser.Data: assembly, module, namespace Parser, type Data.</summary>
-	static TreeNode ParserData(TreeView tree)
+	/// <summary>The node of a type: assembly, module, namespace, type (Parser.Data unless named).</summary>
+	static TreeNode ParserData(TreeView tree, string space = "Parser", string type = "Data")
 	{
 		TreeNode module = tree.Nodes[0].Nodes.Cast<TreeNode>().Last();
-		TreeNode parser = module.Nodes.Cast<TreeNode>().First(n => n.Text == "Parser");
-		return parser.Nodes.Cast<TreeNode>().First(n => n.Text == "Data");
+		TreeNode parser = module.Nodes.Cast<TreeNode>().First(n => n.Text == space);
+		return parser.Nodes.Cast<TreeNode>().First(n => n.Text.StartsWith(type));
 	}
 
 	[Fact]
@@ -63,7 +63,7 @@ public class DocumentTests
 	[Fact]
 	public void ExplorerGroupsATypesMembersAndDisassemblesOne()
 	{
-		assemblyexplorer explorer = Explorer();
+		assemblyexplorer explorer = Explorer(typeof(Parser.Data));
 		TreeView tree = (TreeView)Ui.Field(explorer, "treeAssemblies");
 		Ui.Run(() => tree.SelectedNode = ParserData(tree));
 
@@ -88,9 +88,22 @@ public class DocumentTests
 	}
 
 	[Fact]
+	public void ExplorerListsTheMembersOfAGenericType()
+	{
+		assemblyexplorer explorer = Explorer(typeof(Generic.Box<>));
+		TreeView tree = (TreeView)Ui.Field(explorer, "treeAssemblies");
+		Ui.Run(() => tree.SelectedNode = ParserData(tree, "Generic", "Box"));
+		ListView members = (ListView)Ui.Field(explorer, "listI");
+		members.Items.Cast<ListViewItem>().First(i => i.Text == "Take").Selected = true;
+		Assert.Equal("!T[ ] Take ( !!U , !T[ ]  )", ((Control)Ui.Field(explorer, "lblTwo")).Text.Trim());
+		members.Items.Cast<ListViewItem>().First(i => i.Text == "Item").Selected = true;
+		Assert.Equal("!T Item", ((Control)Ui.Field(explorer, "lblTwo")).Text.Trim());
+	}
+
+	[Fact]
 	public void ExplorerTreeDisassemblesTheAssemblyAndATypeAndSavesAResource()
 	{
-		assemblyexplorer explorer = Explorer();
+		assemblyexplorer explorer = Explorer(typeof(Parser.Data));
 		TreeView tree = (TreeView)Ui.Field(explorer, "treeAssemblies");
 		Control shown = (Control)Ui.Field(IntelliSense.DisForm, "txtDis");
 
@@ -116,7 +129,33 @@ public class DocumentTests
 		typeof(Parser.Data).Assembly.GetManifestResourceStream("ILIDE.strings.resources").CopyTo(expected);
 		Assert.Equal(expected.ToArray(), System.IO.File.ReadAllBytes(saved));
 
+		// With no SDK registered, a double-click on a type disassembles nothing, as its menu item
+		// is disabled then.
+		Microsoft.Win32.RegistryKey framework = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\.NETFramework", true);
+		string sdk = "sdkInstallRootv" + Environment.Version.Major + "." + Environment.Version.Minor;
+		object root = framework.GetValue(sdk);
+		framework.DeleteValue(sdk);
+		try
+		{
+			tree.SelectedNode = ParserData(tree);
+			Ui.Call(explorer, "treeAssemblies_DoubleClick", tree, EventArgs.Empty);
+			Assert.Equal("Disassembled [ILIDE.exe]Parser.Data", IntelliSense.DisForm.Text);
+		}
+		finally
+		{
+			framework.SetValue(sdk, root);
+		}
+
 		explorer.Clear();
 		Assert.Empty(tree.Nodes);
+	}
+}
+
+namespace Generic
+{
+	public class Box<T>
+	{
+		public T Item;
+		public T[] Take<U>(U key, T[] items) { return items; }
 	}
 }

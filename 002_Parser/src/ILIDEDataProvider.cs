@@ -649,8 +649,9 @@ public class ILIDEDataProvider : ICompletionDataProvider
 							ret[0] = new ILIDEData("blt.un.s", 10, "s");
 							break;
 						case "bne":
-							ret = new ILIDEData[1];
-							ret[0] = new ILIDEData("bne.un.s", 10, "un.s");
+							ret = new ILIDEData[2];
+							ret[0] = new ILIDEData("bne.un", 10, "un");
+							ret[1] = new ILIDEData("bne.un.s", 10, "un.s");
 							break;
 						case "bne.un":
 							ret = new ILIDEData[1];
@@ -1493,7 +1494,7 @@ public class ILIDEDataProvider : ICompletionDataProvider
 										foreach(Parser.GenericSpec g in mthd.Generics)
 										{
 											sqw=sqw+",TypeSpec";
-											gny=gny+",("+g.Name;
+											gny=gny+","+g.Name;
 										}
 										dispname = dispname + "<" + gny.Trim(new char[] { ',' }) + ">";
 										curname = curname + "<" + sqw.Trim(new char[] { ',' }) + ">";
@@ -2027,7 +2028,8 @@ public class ILIDEDataProvider : ICompletionDataProvider
 		/// </summary>
 		public string GetNameForType(Type Type)
 		{
-			string curos = Type.FullName;
+			// A generic parameter, or a type built on one, has no full name.
+			string curos = Type.FullName ?? Type.Name;
 			string hstr;
 			// Trailing brackets are stripped before the lookup, so "System.Int32[]" maps to
 			// "int32" and gets "[]" back at the end.
@@ -2093,16 +2095,23 @@ public class ILIDEDataProvider : ICompletionDataProvider
 					hstr = "currency";
 					break;
 				default:
-					if (Type.IsValueType == true)
+					// An array is named by its element type, which gets "[]" back at the end.
+					Type element = Type.IsArray ? Type.GetElementType() : Type;
+					if (element.IsGenericParameter)
+					{
+						// A type parameter is written "!T", a method's type parameter "!!T".
+						hstr = (element.DeclaringMethod != null ? "!!" : "!") + element.Name;
+					}
+					else if (element.IsValueType == true)
 					{
 						// Any other type is written with its assembly in brackets, for example
 						// "class [mscorlib]System.Text.StringBuilder". Value types use "valuetype"
 						// instead of "class".
-						hstr = "valuetype " + "[" + Type.Assembly.GetName().Name + "]" + Type.FullName;
+						hstr = "valuetype " + "[" + element.Assembly.GetName().Name + "]" + (element.FullName ?? element.Name);
 					}
 					else
 					{
-						hstr = "class " + "[" + Type.Assembly.GetName().Name + "]" + Type.FullName;
+						hstr = "class " + "[" + element.Assembly.GetName().Name + "]" + (element.FullName ?? element.Name);
 					}
 					break;
 			}

@@ -350,10 +350,11 @@ namespace Assemblier{
 						subsubitems[0] = fi.Name;
 						subsubitems[1] = resx.GetString("Fields");
                         XPListViewItem item= new XPListViewItem (subsubitems, 3, 1);
-						item.Tag=initRtf + GetNameForType(fi.FieldType)+" "+fi.Name + endRtf;
+						item.Tag=initRtf + GetNameForType(fi.FieldType)+" "+fi.Name;
 						// Literal fields are constants, so GetValue(null) reads them without an
 						// instance.
 						if (fi.IsLiteral) item.Tag=(string)item.Tag+"= "+fi.GetValue (null);
+						item.Tag=(string)item.Tag+endRtf;
 						listI.Items.Add (item);
 					}
 					
@@ -463,11 +464,11 @@ namespace Assemblier{
 						if (!mi.IsConstructor && mi.Name.IndexOf ("+")==-1 && mi.Name.IndexOf (".")==-1)
 						{
 							XPListViewItem item=new XPListViewItem ();
-							// Methods whose names contain "op_" get an operator icon (17) and the
+							// Methods whose names start with "op_" get an operator icon (17) and the
 							// C# symbol appended. For example, op_Addition is shown as
-							// "op_Addition (+)". A name containing "op_" that matches no case
+							// "op_Addition (+)". A name starting with "op_" that matches no case
 							// keeps the empty item created above.
-							if (mi.Name.IndexOf ("op_")==-1) 
+							if (!mi.Name.StartsWith ("op_")) 
 							{
 								string [] subsubitems = new string[2];
 								subsubitems[0] = mi.Name;
@@ -710,7 +711,7 @@ namespace Assemblier{
 							// String constants are shown in quotes. Other constants use their
 							// ToString form.
 							if (fi.FieldType.Name=="String")
-								item.Tag=(string)item.Tag+"= \\i \""+fi.GetValue (null)+"\" \\i0";
+								item.Tag=(string)item.Tag+"= \\i \""+Convert.ToString (fi.GetValue (null)).Replace ("\\", "\\\\").Replace ("{", "\\{").Replace ("}", "\\}")+"\" \\i0";
 							else 
 								item.Tag=(string)item.Tag+"= \\i "+fi.GetValue (null)+"\\i0";
 						}
@@ -1094,7 +1095,8 @@ namespace Assemblier{
 		{			
 			// Trims '[' and ']' so array types map like their element type. For example,
 			// "System.Int32[]" becomes "System.Int32" and then "int32[ ]".
-			string fname=Type.FullName;
+			// A generic parameter, or a type built on one, has no full name.
+			string fname=Type.FullName ?? Type.Name;
             string typ2;
             char[] endType = new char [2];
             endType[0]=(System.Char)91; //[
@@ -1125,15 +1127,20 @@ namespace Assemblier{
 				case "System.String": type="string"; break;
 				case "System.Currency": type="currency"; break;
 				default:
-					if (Type.IsValueType) 
+					// An array is named by its element type, which gets "[ ]" back at the end.
+					System.Type element=Type.IsArray ? Type.GetElementType () : Type;
+					// A type parameter is shown as `!T`, a method's type parameter as `!!T`.
+					if (element.IsGenericParameter) 
+						type=(element.DeclaringMethod!=null ? "!!" : "!")+element.Name;
+					else if (element.IsValueType) 
 					{
 						// Types without an ILAsm keyword are shown as `valuetype [Asm]Name` or
 						// `class [Asm]Name`, using the defining assembly's simple name.
-						type="valuetype ["+Type.Assembly.GetName ().Name+"]"+Type.FullName;
+						type="valuetype ["+element.Assembly.GetName ().Name+"]"+(element.FullName ?? element.Name);
 					}
 					else 
 					{
-						type="class ["+Type.Assembly.GetName ().Name+"]"+Type.FullName;
+						type="class ["+element.Assembly.GetName ().Name+"]"+(element.FullName ?? element.Name);
 					}
 					break;
 			}
@@ -1214,7 +1221,7 @@ namespace Assemblier{
             // reads "sdkInstallRootv4.0".
             string vers=System.Environment.Version.Major.ToString()+"."+System.Environment.Version.Minor.ToString();
             Microsoft.Win32.RegistryKey base1=Microsoft.Win32.Registry.LocalMachine;
-            string sdkroot=(string)base1.OpenSubKey (@"SOFTWARE\Microsoft\.NETFramework", false).GetValue ("sdkInstallRootv"+vers);
+            string sdkroot=(string)base1.OpenSubKey (@"SOFTWARE\Microsoft\.NETFramework", false)?.GetValue ("sdkInstallRootv"+vers);
             if (sdkroot == "" || sdkroot == null)
             {
                 mnuDis.Enabled= false;
@@ -1500,7 +1507,7 @@ namespace Assemblier{
                 mnuDisClass.Text=resx.GetString("Disassemble");
             string vers=System.Environment.Version.Major.ToString()+"."+System.Environment.Version.Minor.ToString();
             Microsoft.Win32.RegistryKey base1=Microsoft.Win32.Registry.LocalMachine;
-            string sdkroot=(string)base1.OpenSubKey (@"SOFTWARE\Microsoft\.NETFramework", false).GetValue ("sdkInstallRootv"+vers);
+            string sdkroot=(string)base1.OpenSubKey (@"SOFTWARE\Microsoft\.NETFramework", false)?.GetValue ("sdkInstallRootv"+vers);
             if (sdkroot == "" || sdkroot == null)
             {
                 mnuDisClass.Enabled= false;
@@ -1514,13 +1521,18 @@ namespace Assemblier{
 
         private void listI_DoubleClick(object sender, System.EventArgs e)
         {
-            // Double-clicking runs the same action as the context menu item.
-            mnuDis_Activate(null,null);
+            // Double-clicking runs the same action as the context menu item, when the menu would
+            // enable it.
+            mnuContext_BeforePopup(null,null);
+            if (mnuDis.Enabled)
+                mnuDis_Activate(null,null);
         }
 
         private void treeAssemblies_DoubleClick(object sender, System.EventArgs e)
         {
-            mnuDisClass_Activate(null,null);
+            mnuContenxt2_BeforePopup(null,null);
+            if (mnuDisClass.Enabled)
+                mnuDisClass_Activate(null,null);
         }
 	}
 }

@@ -768,9 +768,9 @@ namespace MyFormProject
 			RegistryKey oKey;
 			oKey = Registry.LocalMachine;
 			oKey =oKey.OpenSubKey("SOFTWARE\\Microsoft\\.NETFramework",false);
-			string s = (string) oKey.GetValue("sdkInstallRootv" + Version);
-			// A missing or empty SDK value disables every SDK-based tool. A missing .NETFramework
-			// key makes OpenSubKey return null and this popup throw.
+			string s = (string) oKey?.GetValue("sdkInstallRootv" + Version);
+			// A missing or empty SDK value, or a missing .NETFramework key, disables every
+			// SDK-based tool.
 			if (s == "" || s == null) {
 				menuItem17.Enabled = false;
 				menuItem19.Enabled = false;
