@@ -87,11 +87,12 @@ namespace MyForm
 					foreach(string fle in Project.Resources){
 						arguments+=" /resource=\""+fle+"\"";
 					}
+					// A key container name takes '@' before it; a key file is given as it is.
 					if(Project.KeyType==KeyTypes.String) {
-						arguments+=" /key=\""+Project.Key+"\"";
+						arguments+=" /key=@\""+Project.Key+"\"";
 					}
 					if(Project.KeyType==KeyTypes.File) {
-						arguments+=" /key=@\""+Project.Key+"\"";
+						arguments+=" /key=\""+Project.Key+"\"";
 					}
 					
 					System.Diagnostics.ProcessStartInfo info;
