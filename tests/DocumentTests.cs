@@ -28,7 +28,7 @@ public class DocumentTests
 	}
 
 	/// <summary>The node of a type: assembly, module, namespace, type (Parser.Data unless named).</summary>
-	static TreeNode ParserData(TreeView tree, string space = "Parser", string type = "Data")
+	static TreeNode TypeNode(TreeView tree, string space = "Parser", string type = "Data")
 	{
 		TreeNode module = tree.Nodes[0].Nodes.Cast<TreeNode>().Last();
 		TreeNode parser = module.Nodes.Cast<TreeNode>().First(n => n.Text == space);
@@ -65,7 +65,7 @@ public class DocumentTests
 	{
 		assemblyexplorer explorer = Explorer(typeof(Parser.Data));
 		TreeView tree = (TreeView)Ui.Field(explorer, "treeAssemblies");
-		Ui.Run(() => tree.SelectedNode = ParserData(tree));
+		Ui.Run(() => tree.SelectedNode = TypeNode(tree));
 
 		ListView members = (ListView)Ui.Field(explorer, "listI");
 		string[] groups = members.Groups.Cast<ListViewGroup>().Select(g => g.Header).ToArray();
@@ -92,7 +92,7 @@ public class DocumentTests
 	{
 		assemblyexplorer explorer = Explorer(typeof(Generic.Box<>));
 		TreeView tree = (TreeView)Ui.Field(explorer, "treeAssemblies");
-		Ui.Run(() => tree.SelectedNode = ParserData(tree, "Generic", "Box"));
+		Ui.Run(() => tree.SelectedNode = TypeNode(tree, "Generic", "Box"));
 		ListView members = (ListView)Ui.Field(explorer, "listI");
 		members.Items.Cast<ListViewItem>().First(i => i.Text == "Take").Selected = true;
 		Assert.Equal("!T[ ] Take ( !!U , !T[ ]  )", ((Control)Ui.Field(explorer, "lblTwo")).Text.Trim());
@@ -114,7 +114,7 @@ public class DocumentTests
 		Assert.Contains(".assembly 'ILIDE'", shown.Text);
 		Assert.DoesNotContain(".class", shown.Text);
 
-		tree.SelectedNode = ParserData(tree);
+		tree.SelectedNode = TypeNode(tree);
 		RightClick(tree);
 		item.PerformClick();
 		Assert.StartsWith("  .class public auto ansi beforefieldinit Data", shown.Text);
@@ -137,7 +137,7 @@ public class DocumentTests
 		framework.DeleteValue(sdk);
 		try
 		{
-			tree.SelectedNode = ParserData(tree);
+			tree.SelectedNode = TypeNode(tree);
 			Ui.Call(explorer, "treeAssemblies_DoubleClick", tree, EventArgs.Empty);
 			Assert.Equal("Disassembled [ILIDE.exe]Parser.Data", IntelliSense.DisForm.Text);
 		}
