@@ -38,73 +38,73 @@ public class ILIDEDataProvider : ICompletionDataProvider
 			LineSegment line_segment = textArea.Document.GetLineSegment(textArea.Caret.Line);
 			IDocument document = textArea.Document;
 			// Only the current line, up to the caret, is examined.
-			string word = document.GetText(line_segment.Offset, textArea.Caret.Offset - line_segment.Offset).ToString();
+			string word = document.GetText(line_segment.Offset, textArea.Caret.Offset - line_segment.Offset);
 
 			//GO THROUGH TEXT
-			int lby = word.LastIndexOf("[");
-			bool ign = false;
-			// With no '[' the substring calls below still run on the whole line. Clamping mj to 0
-			// keeps Substring(1, mj) and Substring(mj + 2) from using negative values. The results
-			// are then replaced by the space handling.
-			if (lby == -1)
+			int bracket = word.LastIndexOf("[");
+			bool noBracket = false;
+			// With no '[' the substring calls below still run on the whole line. Clamping
+			// aliasLength to 0 keeps Substring(1, aliasLength) and Substring(aliasLength + 2) from
+			// using negative values. The results are then replaced by the space handling.
+			if (bracket == -1)
 			{
-				ign = true;
-				lby = 0;
+				noBracket = true;
+				bracket = 0;
 			}
-			string s = word.Substring(lby);
-			int mj = s.IndexOf("]") - 1;
-			if (mj < 0)
+			string fromBracket = word.Substring(bracket);
+			int aliasLength = fromBracket.IndexOf("]") - 1;
+			if (aliasLength < 0)
 			{
-				mj = 0;
+				aliasLength = 0;
 			}
-			string ns = s.Substring(1, mj);
-			string tw = s.Substring(mj + 2);
-			bool ith;
+			string assemblyName = fromBracket.Substring(1, aliasLength);
+			string lastWord = fromBracket.Substring(aliasLength + 2);
+			bool inAssembly;
 			// If a space follows the last '[', the bracket belongs to an earlier token, so only
 			// the text after the space is completed, without an assembly context.
-			int sp = word.LastIndexOf(" ");
-			if (lby < sp)
+			int space = word.LastIndexOf(" ");
+			if (bracket < space)
 			{
-				ith = false;
-				tw = word.Substring(sp + 1);
+				inAssembly = false;
+				lastWord = word.Substring(space + 1);
 			}
 			else
 			{
-				ith = true;
+				inAssembly = true;
 			}
 			// With neither a bracket nor a space, the whole line text is the word, as at the start
 			// of a line.
-			if (sp == -1 & ign)
+			if (space == -1 & noBracket)
 			{
-				ith = false;
-				tw = word;
+				inAssembly = false;
+				lastWord = word;
 			}
-			bool rfs = false;
+			bool fromReference = false;
             if (IntelliSense.parser != null)
             {
                 // An alias declared with .assembly extern in the parsed source is mapped to its
                 // real assembly name. References are checked next and override it with a file
                 // path.
-                if (ith)
+                if (inAssembly)
                 {
                     foreach (Parser.AssemblyExtern pe in IntelliSense.parser.AssembliesExtern)
                     {
-                        if (pe.Alias == ns)
+                        if (pe.Alias == assemblyName)
                         {
-                            ns = pe.Name;
+                            assemblyName = pe.Name;
                             break;
                         }
                     }
                 }
             }
-			if (ith){
+			if (inAssembly){
 				foreach (Reference r in IntelliSense.refs){
-					if (r.Alias == ns){
-						// A matched reference supplies a file path, so rfs selects
-						// Assembly.LoadFrom. Otherwise ns is treated as an assembly name for
-						// LoadWithPartialName.
-						ns = r.RealPath;
-						rfs = true;
+					if (r.Alias == assemblyName){
+						// A matched reference supplies a file path, so fromReference selects
+						// Assembly.LoadFrom. Otherwise assemblyName is treated as an assembly name
+						// for LoadWithPartialName.
+						assemblyName = r.RealPath;
+						fromReference = true;
 						break;
 					}
 				}
@@ -115,54 +115,54 @@ public class ILIDEDataProvider : ICompletionDataProvider
 			{
 				// After "at" on a .field line, this offers data labels. Unnamed data entries
 				// cannot be referenced, so they are skipped.
-				if (tw.Trim(new char[] { ' ', '\t' }) == "at" && word.IndexOf(".field") != -1)
+				if (lastWord.Trim(new char[] { ' ', '\t' }) == "at" && word.IndexOf(".field") != -1)
 				{
 					// IntelliSense.parser is not null-checked here, so with no parsed source this
 					// throws and the outer catch returns an empty list.
 					int len = IntelliSense.parser.Datas.Count;
-					int c = 0;
+					int named = 0;
 					for (int i = 0; i < len; i++)
 					{
 						Parser.Data el = (Parser.Data)IntelliSense.parser.Datas[i];
 						if (el.Name != null)
 						{
-							c++;
+							named++;
 						}
 					}
-					// The array is sized to the named entries only. cs counts the skipped unnamed
-					// entries, so j - cs packs the named ones densely. For example, with Datas [A,
+					// The array is sized to the named entries only. skipped counts the unnamed
+					// entries, so j - skipped packs the named ones densely. For example, with Datas [A,
 					// null, B], B lands in slot 1.
-					ret = new ILIDEData[c];
-					int cs = 0;
+					ret = new ILIDEData[named];
+					int skipped = 0;
 					for (int j = 0; j < len; j++)
 					{
 						Parser.Data dt = (Parser.Data)IntelliSense.parser.Datas[j];
-						string wq = "";
+						string display = "";
 						if (dt.Name != null)
 						{
-							wq = dt.Name + " = ";
+							display = dt.Name + " = ";
 						}
 						else
 						{
-							cs++;
+							skipped++;
 							continue;
 						}
-						wq += dt.Type;
+						display += dt.Type;
 						if (dt.Value != null)
 						{
-							wq += " (" + dt.Value + ")";
+							display += " (" + dt.Value + ")";
 						}
 						if (dt.Count != null)
 						{
-							wq += " [" + dt.Count + "]";
+							display += " [" + dt.Count + "]";
 						}
 						// The display text looks like "Name = type (value) [count]", while only
 						// the label name is inserted.
-						ret[j - cs] = new ILIDEData(wq, 12, dt.Name);
+						ret[j - skipped] = new ILIDEData(display, 12, dt.Name);
 					}
 				}
 				//PERMISSION
-                if (tw.Trim(new char[] { '\t', ' ' }) == ".permission" || tw.Trim(new char[] { '\t', ' ' }) == ".permissionset")
+                if (lastWord.Trim(new char[] { '\t', ' ' }) == ".permission" || lastWord.Trim(new char[] { '\t', ' ' }) == ".permissionset")
                 {
                     // These are the security-action keywords offered after .permission or
                     // .permissionset, shown with keyword image 10.
@@ -183,7 +183,7 @@ public class ILIDEDataProvider : ICompletionDataProvider
                     ret[13] = new ILIDEData("noncasinheritance", 10, "noncasinheritance");
                 }
                 //LOCALES
-                if (tw.Trim(new char[] { '\t', ' ' }) == ".locale")
+                if (lastWord.Trim(new char[] { '\t', ' ' }) == ".locale")
                 {
                     // Image 11 marks locales. The inserted text includes the double quotes, ready
                     // to follow .locale. The array size must match the number of entries assigned
@@ -398,16 +398,16 @@ public class ILIDEDataProvider : ICompletionDataProvider
 			{
 				// Everything after '[' is taken as the alias, because the ']' being typed is not
 				// in s. For example, "[mscorlib" gives "mscorlib".
-				ns = s.Substring(1,s.Length-1);
+				assemblyName = fromBracket.Substring(1,fromBracket.Length-1);
 				if (IntelliSense.parser != null)
 				{
-					if (ith)
+					if (inAssembly)
 					{
 						foreach(Parser.AssemblyExtern pe in IntelliSense.parser.AssembliesExtern)
 						{
-							if (pe.Alias == ns)
+							if (pe.Alias == assemblyName)
 							{
-								ns = pe.Name;
+								assemblyName = pe.Name;
 								break;
 							}
 						}
@@ -415,167 +415,166 @@ public class ILIDEDataProvider : ICompletionDataProvider
 				}
 				foreach (Reference r in IntelliSense.refs)
                 {
-                    if (r.Alias == ns)
+                    if (r.Alias == assemblyName)
                     {
-                        ns = r.RealPath;
-                        rfs = true;
+                        assemblyName = r.RealPath;
+                        fromReference = true;
                         break;
                     }
                 }
-                // With tw empty, the type filter below matches types whose namespace is "" or
+                // With lastWord empty, the type filter below matches types whose namespace is "" or
                 // null, which are the global types. Every other namespace then appears as a
                 // namespace entry.
-                tw = "";
+                lastWord = "";
                 try
                 {
-                    Assembly oas;
-                    if (rfs)
+                    Assembly assembly;
+                    if (fromReference)
                     {
-                        oas = Assembly.LoadFrom(ns);
+                        assembly = Assembly.LoadFrom(assemblyName);
                     }
                     else
                     {
-                        oas = Assembly.LoadWithPartialName(ns);
+                        assembly = Assembly.LoadWithPartialName(assemblyName);
                     }
-                    Module[] ms = oas.GetModules();
-					ArrayList fns = new ArrayList();
-                    foreach (Module m in ms)
+                    Module[] modules = assembly.GetModules();
+					ArrayList namespaces = new ArrayList();
+                    foreach (Module m in modules)
                     {
-                        Type[] ts = m.GetTypes();
-                        int par = 0;
-                        foreach (Type bt in ts)
+                        Type[] types = m.GetTypes();
+                        int count = 0;
+                        foreach (Type type in types)
                         {
-                            if (bt.Namespace == tw || bt.Namespace == null)
+                            if (type.Namespace == lastWord || type.Namespace == null)
                             {
                                 // The six IsNested flags cover every nested accessibility, so only
                                 // top-level types are counted. The fill loop below must repeat
-                                // this exact test to keep par and q in step.
-                                if (!bt.IsNestedAssembly && !bt.IsNestedFamANDAssem && !bt.IsNestedFamily && !bt.IsNestedFamORAssem && !bt.IsNestedPrivate && !bt.IsNestedPublic)
+                                // this exact test to keep count and slot in step.
+                                if (!type.IsNestedAssembly && !type.IsNestedFamANDAssem && !type.IsNestedFamily && !type.IsNestedFamORAssem && !type.IsNestedPrivate && !type.IsNestedPublic)
                                 {
-                                    par++;
+                                    count++;
                                 }
                             }
                         }
                         // ret is rebuilt for every module, so only the last module's types and
                         // namespaces survive. For the usual single-module assembly this is the
                         // whole assembly.
-                        ret = new ILIDEData[par];
-                        int q = 0;
-                        foreach (Type bt in ts)
+                        ret = new ILIDEData[count];
+                        int slot = 0;
+                        foreach (Type type in types)
                         {
-                            if (bt.Namespace == tw || bt.Namespace == null)
+                            if (type.Namespace == lastWord || type.Namespace == null)
                             {
-                                if (!bt.IsNestedAssembly && !bt.IsNestedFamANDAssem && !bt.IsNestedFamily && !bt.IsNestedFamORAssem && !bt.IsNestedPrivate && !bt.IsNestedPublic)
+                                if (!type.IsNestedAssembly && !type.IsNestedFamANDAssem && !type.IsNestedFamily && !type.IsNestedFamORAssem && !type.IsNestedPrivate && !type.IsNestedPublic)
                                 {
-                                    string FirsTe = bt.Name;
+                                    string name = type.Name;
                                     // ilasm needs single quotes around identifiers that contain <,
                                     // >, `, $ or -. Generic names such as List`1 and
                                     // compiler-generated names are therefore inserted quoted.
-                                    if (FirsTe.IndexOf("<") != -1 || FirsTe.IndexOf(">") != -1 || FirsTe.IndexOf("`") != -1 || FirsTe.IndexOf("$") != -1 || FirsTe.IndexOf("-") != -1)
+                                    if (name.IndexOf("<") != -1 || name.IndexOf(">") != -1 || name.IndexOf("`") != -1 || name.IndexOf("$") != -1 || name.IndexOf("-") != -1)
                                     {
-                                        FirsTe = "'" + FirsTe + "'";
+                                        name = "'" + name + "'";
                                     }
-                                    if (bt.IsClass)
+                                    if (type.IsClass)
                                     {
                                         // mscorlib is resolved again for every class only to
                                         // obtain the Delegate and MulticastDelegate types. A class
                                         // deriving from either is shown with the delegate image,
                                         // 1.
-                                        Assembly curos = Assembly.LoadWithPartialName("mscorlib");
-                                        Module curom = curos.GetModules()[0];
-                                        Type d = curom.GetType("System.Delegate");
-                                        Type md = curom.GetType("System.MulticastDelegate");
-                                        if (bt.IsSubclassOf(d) || bt.IsSubclassOf(md))
+                                        Assembly mscorlib = Assembly.LoadWithPartialName("mscorlib");
+                                        Module mscorlibModule = mscorlib.GetModules()[0];
+                                        Type delegateType = mscorlibModule.GetType("System.Delegate");
+                                        Type multicastDelegateType = mscorlibModule.GetType("System.MulticastDelegate");
+                                        if (type.IsSubclassOf(delegateType) || type.IsSubclassOf(multicastDelegateType))
                                         {
-                                            ret[q] = new ILIDEData(bt.FullName, 1, FirsTe);
-                                            q++;
+                                            ret[slot] = new ILIDEData(type.FullName, 1, name);
+                                            slot++;
                                         }
                                         else
                                         {
-                                            ret[q] = new ILIDEData(bt.FullName, 0, FirsTe);
-                                            q++;
+                                            ret[slot] = new ILIDEData(type.FullName, 0, name);
+                                            slot++;
                                         }
                                     }
-                                    if (bt.IsEnum)
+                                    if (type.IsEnum)
                                     {
-                                        ret[q] = new ILIDEData(bt.FullName, 2, FirsTe);
-                                        q++;
+                                        ret[slot] = new ILIDEData(type.FullName, 2, name);
+                                        slot++;
                                     }
-                                    if (bt.IsInterface)
+                                    if (type.IsInterface)
                                     {
-                                        ret[q] = new ILIDEData(bt.FullName, 4, FirsTe);
-                                        q++;
+                                        ret[slot] = new ILIDEData(type.FullName, 4, name);
+                                        slot++;
                                     }
                                     // Enums are value types too, so they are excluded here. Each
                                     // type fills exactly one slot: IsClass, IsEnum, IsInterface
                                     // and non-enum IsValueType do not overlap.
-                                    if (bt.IsValueType && !bt.IsEnum)
+                                    if (type.IsValueType && !type.IsEnum)
                                     {
-                                        ret[q] = new ILIDEData(bt.FullName, 8, FirsTe);
-                                        q++;
+                                        ret[slot] = new ILIDEData(type.FullName, 8, name);
+                                        slot++;
                                     }
                                 }
                             }
                         }
-						foreach (Type bt in ts)
+						foreach (Type type in types)
 						{
-							if (bt.Namespace != tw)
+							if (type.Namespace != lastWord)
 							{
 								try
                                 {
-                                    // An empty tw is found at index 0 of any namespace, so every
-                                    // non-global namespace contributes its first segment. A null
-                                    // namespace throws here and is skipped by the catch. For
+                                    // An empty lastWord is found at index 0 of any namespace, so
+                                    // every non-global namespace contributes its first segment. A
+                                    // null namespace throws here and is skipped by the catch. For
                                     // example, "System.Collections.Generic" adds "System".
-                                    if (bt.Namespace.IndexOf(tw) != -1)
+                                    if (type.Namespace.IndexOf(lastWord) != -1)
                                     {
-                                        string curs = bt.Namespace;
-                                        string curfns = curs;
-                                            int j = curfns.IndexOf(".");
-                                            string fins;
+                                        string namespaceName = type.Namespace;
+                                            int j = namespaceName.IndexOf(".");
+                                            string first;
                                             if (j == -1) {
-                                                fins =curfns;
+                                                first =namespaceName;
                                             } else {
-                                                fins=curfns.Substring(0,j);
+                                                first=namespaceName.Substring(0,j);
                                             }
                                         // ArrayList.IndexOf keeps the list free of duplicates, so
                                         // "System.IO" and "System.Text" yield a single "System".
-                                        if (fns.IndexOf(fins) == -1)
+                                        if (namespaces.IndexOf(first) == -1)
                                         {
-                                            fns.Add(fins);
+                                            namespaces.Add(first);
                                         }
                                     }
                                 }
                                 catch { }
 							}
 						}
-						ILIDEData[] inns = new ILIDEData[fns.Count];
-						for (int g = 0; g != fns.Count; g++)
+						ILIDEData[] namespaceItems = new ILIDEData[namespaces.Count];
+						for (int g = 0; g != namespaces.Count; g++)
 						{
-							string curs = (string)fns[g];
-							inns[g] = new ILIDEData(curs, 6, curs);
+							string namespaceName = (string)namespaces[g];
+							namespaceItems[g] = new ILIDEData(namespaceName, 6, namespaceName);
 						}
 						if (ret.Length == 0)
 						{
-							ret = inns;
+							ret = namespaceItems;
 						}
 						else
 						{
 							// The merged list puts namespaces first, then types. Indices below
-							// fns.Count come from inns, and the rest from ret shifted by
-							// fns.Count.
-							ILIDEData[] ou = new ILIDEData[fns.Count + ret.Length];
-							for(int g = 0; g != fns.Count + ret.Length; g++){
-								if (g >= fns.Count)
+							// namespaces.Count come from namespaceItems, and the rest from ret
+							// shifted by namespaces.Count.
+							ILIDEData[] merged = new ILIDEData[namespaces.Count + ret.Length];
+							for(int g = 0; g != namespaces.Count + ret.Length; g++){
+								if (g >= namespaces.Count)
 								{
-									ou[g] = ret[g - fns.Count];
+									merged[g] = ret[g - namespaces.Count];
 								}
 								else 
 								{
-									ou[g] = inns[g];
+									merged[g] = namespaceItems[g];
 								}
 							}
-							ret = ou;
+							ret = merged;
 						}
 						
 					}
@@ -588,9 +587,9 @@ public class ILIDEDataProvider : ICompletionDataProvider
 			{
 				// Without an assembly prefix a dot means an opcode suffix, or a namespace from the
 				// parsed source. With a prefix it means a namespace inside a referenced assembly.
-				if (ith == false)
+				if (inAssembly == false)
 				{
-					switch (tw.Trim(new char[] { '\t', ' '}))
+					switch (lastWord.Trim(new char[] { '\t', ' '}))
 					{
 						case "add":
 							ret = new ILIDEData[2];
@@ -969,58 +968,58 @@ public class ILIDEDataProvider : ICompletionDataProvider
 							// Any other word is looked up as a dotted namespace path in the parsed
 							// source. Its child namespaces, classes and, with ILX support,
 							// closures and unions are listed in that order.
-							Parser.Namespace pl = GetNamespace(tw.Trim(new char[] { '\t', ' ' }), IntelliSense.parser);
-							if (pl != null)
+							Parser.Namespace parsedNamespace = GetNamespace(lastWord.Trim(new char[] { '\t', ' ' }), IntelliSense.parser);
+							if (parsedNamespace != null)
 							{
 								// The array size must include closures and unions exactly when
 								// ILXSupport is on, to match the offsets used below.
-								int thh = pl.Namespaces.Count + pl.Classes.Count;
+								int size = parsedNamespace.Namespaces.Count + parsedNamespace.Classes.Count;
 								if (IntelliSense.ILXSupport)
 								{
-									thh = thh + pl.Closures.Count + pl.Classunions.Count;
+									size = size + parsedNamespace.Closures.Count + parsedNamespace.Classunions.Count;
 								}
 								// Slots run namespaces first, then classes from
-								// pl.Namespaces.Count, then closures, then unions after both.
-								ret = new ILIDEData[thh];
-								for (int q = 0; q < pl.Namespaces.Count; q++)
+								// parsedNamespace.Namespaces.Count, then closures, then unions after both.
+								ret = new ILIDEData[size];
+								for (int slot = 0; slot < parsedNamespace.Namespaces.Count; slot++)
 								{
-									Parser.Namespace nsp = (Parser.Namespace)pl.Namespaces[q];
-									ret[q] = new ILIDEData(nsp.Name, 6, nsp.Name);
+									Parser.Namespace child = (Parser.Namespace)parsedNamespace.Namespaces[slot];
+									ret[slot] = new ILIDEData(child.Name, 6, child.Name);
 								}
-								for (int v = 0; v < pl.Classes.Count; v++)
+								for (int v = 0; v < parsedNamespace.Classes.Count; v++)
 								{
-									Parser.Class cls = (Parser.Class)pl.Classes[v];
+									Parser.Class cls = (Parser.Class)parsedNamespace.Classes[v];
 									// The image index follows the class kind: 0 regular, 1
 									// delegate, 2 enum, 4 interface, 8 value type.
-									int ft = 0;
+									int image = 0;
 									if (cls.Type == Parser.ClassTypes.Delegate)
 									{
-										ft = 1;
+										image = 1;
 									}
 									if (cls.Type == Parser.ClassTypes.Enum)
 									{
-										ft = 2;
+										image = 2;
 									}
 									if (cls.Type == Parser.ClassTypes.Interface)
 									{
-										ft = 4;
+										image = 4;
 									}
 									if (cls.Type == Parser.ClassTypes.Object)
 									{
-										ft = 0;
+										image = 0;
 									}
 									if (cls.Type == Parser.ClassTypes.ValueType)
 									{
-										ft = 8;
+										image = 8;
 									}
-									string tvn = cls.Name;
-									string sn = cls.Name;
+									string insert = cls.Name;
+									string display = cls.Name;
 									if (cls.Generics != null)
 									{
 										if (cls.Generics.Count > 0)
 										{
-											string sqw = "";
-											string gny = "";
+											string typeSpecs = "";
+											string parameters = "";
 											// The inserted name gets one TypeSpec placeholder per
 											// generic parameter, and the display shows each
 											// constraint and name. For example, two parameters T
@@ -1028,67 +1027,67 @@ public class ILIDEDataProvider : ICompletionDataProvider
 											// T,(c2) U>".
 											foreach(Parser.GenericSpec g in cls.Generics)
 											{
-												sqw = sqw + ",TypeSpec";
-												gny = gny + ",(" + g.Constraint + ") " + g.Name;
+												typeSpecs = typeSpecs + ",TypeSpec";
+												parameters = parameters + ",(" + g.Constraint + ") " + g.Name;
 											}
 											// Trimming ',' removes the leading comma that each
 											// loop step prepends.
-											tvn = tvn + "<" + sqw.Trim(new char[] { ',' }) + ">";
-											sn = sn + "<" + gny.Trim(new char[] { ',' }) + ">";
+											insert = insert + "<" + typeSpecs.Trim(new char[] { ',' }) + ">";
+											display = display + "<" + parameters.Trim(new char[] { ',' }) + ">";
 										}
 									}
-									ret[pl.Namespaces.Count + v] = new ILIDEData(sn, ft, tvn);
+									ret[parsedNamespace.Namespaces.Count + v] = new ILIDEData(display, image, insert);
 								}
 								if (IntelliSense.ILXSupport)
 								{
 									//CLOSURES
-									for (int v = 0; v < pl.Closures.Count; v++)
+									for (int v = 0; v < parsedNamespace.Closures.Count; v++)
 									{
-										Parser.Closure cls = (Parser.Closure)pl.Closures[v];
-										string tvn = cls.Name;
-										string sn = cls.Name;
+										Parser.Closure cls = (Parser.Closure)parsedNamespace.Closures[v];
+										string insert = cls.Name;
+										string display = cls.Name;
 										if (cls.Generics != null)
 										{
 											if (cls.Generics.Count > 0)
 											{
-												string sqw = "";
-												string gny = "";
+												string typeSpecs = "";
+												string parameters = "";
 												foreach (Parser.GenericSpec g in cls.Generics)
 												{
-													sqw = sqw + ",TypeSpec";
-													gny = gny + ",(" + g.Constraint + ") " + g.Name;
+													typeSpecs = typeSpecs + ",TypeSpec";
+													parameters = parameters + ",(" + g.Constraint + ") " + g.Name;
 												}
-												tvn = tvn + "<" + sqw.Trim(new char[] { ',' }) + ">";
-												sn = sn + "<" + gny.Trim(new char[] { ',' }) + ">";
+												insert = insert + "<" + typeSpecs.Trim(new char[] { ',' }) + ">";
+												display = display + "<" + parameters.Trim(new char[] { ',' }) + ">";
 											}
 										}
 										// Closures also show their environment in the display
 										// text, and use image 13; unions use 15.
-										sn = sn + " (" + cls.Environment + ")";
-										ret[pl.Namespaces.Count + pl.Classes.Count + v] = new ILIDEData(sn, 13, tvn);
+										display = display + " (" + cls.Environment + ")";
+										ret[parsedNamespace.Namespaces.Count + parsedNamespace.Classes.Count + v] = new ILIDEData(display, 13, insert);
 									}
 									//UNIONS
-									for (int v = 0; v < pl.Classunions.Count; v++)
+									for (int v = 0; v < parsedNamespace.Classunions.Count; v++)
 									{
-										Parser.Classunion cls = (Parser.Classunion)pl.Classunions[v];
-										string tvn = cls.Name;
-										string sn = cls.Name;
+										Parser.Classunion cls = (Parser.Classunion)parsedNamespace.Classunions[v];
+										string insert = cls.Name;
+										string display = cls.Name;
 										if (cls.Generics != null)
 										{
 											if (cls.Generics.Count > 0)
 											{
-												string sqw = "";
-												string gny = "";
+												string typeSpecs = "";
+												string parameters = "";
 												foreach (Parser.GenericSpec g in cls.Generics)
 												{
-													sqw = sqw + ",TypeSpec";
-													gny = gny + ",(" + g.Constraint + ") " + g.Name;
+													typeSpecs = typeSpecs + ",TypeSpec";
+													parameters = parameters + ",(" + g.Constraint + ") " + g.Name;
 												}
-												tvn = tvn + "<" + sqw.Trim(new char[] { ',' }) + ">";
-												sn = sn + "<" + gny.Trim(new char[] { ',' }) + ">";
+												insert = insert + "<" + typeSpecs.Trim(new char[] { ',' }) + ">";
+												display = display + "<" + parameters.Trim(new char[] { ',' }) + ">";
 											}
 										}
-										ret[pl.Namespaces.Count + pl.Classes.Count + pl.Closures.Count + v] = new ILIDEData(sn, 15, tvn);
+										ret[parsedNamespace.Namespaces.Count + parsedNamespace.Classes.Count + parsedNamespace.Closures.Count + v] = new ILIDEData(display, 15, insert);
 									}
 								}
 							}
@@ -1100,139 +1099,139 @@ public class ILIDEDataProvider : ICompletionDataProvider
                 {
                     try
                     {
-                        Assembly oas;
-                        if (rfs)
+                        Assembly assembly;
+                        if (fromReference)
                         {
-                            oas = Assembly.LoadFrom(ns);
+                            assembly = Assembly.LoadFrom(assemblyName);
                         }
                         else
                         {
-                            oas = Assembly.LoadWithPartialName(ns);
+                            assembly = Assembly.LoadWithPartialName(assemblyName);
                         }
-                        Module[] ms = oas.GetModules();
-						ArrayList fns = new ArrayList();
-                        foreach (Module m in ms)
+                        Module[] modules = assembly.GetModules();
+						ArrayList namespaces = new ArrayList();
+                        foreach (Module m in modules)
                         {
-                            Type[] ts = m.GetTypes();
-                            int par = 0;
-                            foreach (Type bt in ts)
+                            Type[] types = m.GetTypes();
+                            int count = 0;
+                            foreach (Type type in types)
                             {
-                                if (bt.Namespace == tw)
+                                if (type.Namespace == lastWord)
                                 {
-                                    if (!bt.IsNestedAssembly && !bt.IsNestedFamANDAssem && !bt.IsNestedFamily && !bt.IsNestedFamORAssem && !bt.IsNestedPrivate && !bt.IsNestedPublic)
+                                    if (!type.IsNestedAssembly && !type.IsNestedFamANDAssem && !type.IsNestedFamily && !type.IsNestedFamORAssem && !type.IsNestedPrivate && !type.IsNestedPublic)
                                     {
-                                        par++;
+                                        count++;
                                     }
                                 }
                             }
-                            ret = new ILIDEData[par];
-                            int q = 0;
-                            foreach (Type bt in ts)
+                            ret = new ILIDEData[count];
+                            int slot = 0;
+                            foreach (Type type in types)
                             {
-                                if (bt.Namespace == tw)
+                                if (type.Namespace == lastWord)
                                 {
-                                    if (!bt.IsNestedAssembly && !bt.IsNestedFamANDAssem && !bt.IsNestedFamily && !bt.IsNestedFamORAssem && !bt.IsNestedPrivate && !bt.IsNestedPublic)
+                                    if (!type.IsNestedAssembly && !type.IsNestedFamANDAssem && !type.IsNestedFamily && !type.IsNestedFamORAssem && !type.IsNestedPrivate && !type.IsNestedPublic)
                                     {
-                                        string FirsTe = bt.Name;
-                                        if (FirsTe.IndexOf("<") != -1 || FirsTe.IndexOf(">") != -1 || FirsTe.IndexOf("`") != -1 || FirsTe.IndexOf("$") != -1 || FirsTe.IndexOf("-") != -1)
+                                        string name = type.Name;
+                                        if (name.IndexOf("<") != -1 || name.IndexOf(">") != -1 || name.IndexOf("`") != -1 || name.IndexOf("$") != -1 || name.IndexOf("-") != -1)
                                         {
-                                            FirsTe = "'" + FirsTe + "'";
+                                            name = "'" + name + "'";
                                         }
-                                        if (bt.IsClass)
+                                        if (type.IsClass)
                                         {
-                                            Assembly curos = Assembly.LoadWithPartialName("mscorlib");
-                                            Module curom = curos.GetModules()[0];
-                                            Type d = curom.GetType("System.Delegate");
-                                            Type md = curom.GetType("System.MulticastDelegate");
-                                            if (bt.IsSubclassOf(d) || bt.IsSubclassOf(md))
+                                            Assembly mscorlib = Assembly.LoadWithPartialName("mscorlib");
+                                            Module mscorlibModule = mscorlib.GetModules()[0];
+                                            Type delegateType = mscorlibModule.GetType("System.Delegate");
+                                            Type multicastDelegateType = mscorlibModule.GetType("System.MulticastDelegate");
+                                            if (type.IsSubclassOf(delegateType) || type.IsSubclassOf(multicastDelegateType))
                                             {
-                                                ret[q] = new ILIDEData(bt.FullName, 1, FirsTe);
-                                                q++;
+                                                ret[slot] = new ILIDEData(type.FullName, 1, name);
+                                                slot++;
                                             }
                                             else
                                             {
-                                                ret[q] = new ILIDEData(bt.FullName, 0, FirsTe);
-                                                q++;
+                                                ret[slot] = new ILIDEData(type.FullName, 0, name);
+                                                slot++;
                                             }
                                         }
-                                        if (bt.IsEnum)
+                                        if (type.IsEnum)
                                         {
-                                            ret[q] = new ILIDEData(bt.FullName, 2, FirsTe);
-                                            q++;
+                                            ret[slot] = new ILIDEData(type.FullName, 2, name);
+                                            slot++;
                                         }
-                                        if (bt.IsInterface)
+                                        if (type.IsInterface)
                                         {
-                                            ret[q] = new ILIDEData(bt.FullName, 4, FirsTe);
-                                            q++;
+                                            ret[slot] = new ILIDEData(type.FullName, 4, name);
+                                            slot++;
                                         }
-                                        if (bt.IsValueType && !bt.IsEnum)
+                                        if (type.IsValueType && !type.IsEnum)
                                         {
-                                            ret[q] = new ILIDEData(bt.FullName, 8, FirsTe);
-                                            q++;
+                                            ret[slot] = new ILIDEData(type.FullName, 8, name);
+                                            slot++;
                                         }
                                     }
                                 }
                             }
-							foreach (Type bt in ts)
+							foreach (Type type in types)
 							{
-								if (bt.Namespace != tw)
+								if (type.Namespace != lastWord)
 								{
 									try
 									{
-										if (bt.Namespace.IndexOf(tw) != -1)
+										if (type.Namespace.IndexOf(lastWord) != -1)
 										{
-											string curs = bt.Namespace;
-											// This assumes the namespace starts with tw followed
+											string namespaceName = type.Namespace;
+											// This assumes the namespace starts with lastWord followed
 											// by a dot, and keeps the next segment. For example,
-											// with tw "System" and "System.Collections.Generic" it
+											// with lastWord "System" and "System.Collections.Generic" it
 											// gives "Collections". A namespace that only contains
-											// tw elsewhere, or is shorter, throws and is skipped
+											// lastWord elsewhere, or is shorter, throws and is skipped
 											// by the catch.
-											string curfns = curs.Substring(tw.Length + 1);
-											int j = curfns.IndexOf(".");
-											string fins;
+											string rest = namespaceName.Substring(lastWord.Length + 1);
+											int j = rest.IndexOf(".");
+											string first;
 											if (j == -1)
 											{
-												fins = curfns;
+												first = rest;
 											}
 											else
 											{
-												fins = curfns.Substring(0, j);
+												first = rest.Substring(0, j);
 											}
-											if (fns.IndexOf(fins) == -1)
+											if (namespaces.IndexOf(first) == -1)
 											{
-												fns.Add(fins);
+												namespaces.Add(first);
 											}
 										}
 									}
 									catch { }
 								}
 							}
-							ILIDEData[] inns = new ILIDEData[fns.Count];
-							for (int g = 0; g != fns.Count; g++)
+							ILIDEData[] namespaceItems = new ILIDEData[namespaces.Count];
+							for (int g = 0; g != namespaces.Count; g++)
 							{
-								string curs = (string)fns[g];
-								inns[g] = new ILIDEData(curs, 6, curs);
+								string namespaceName = (string)namespaces[g];
+								namespaceItems[g] = new ILIDEData(namespaceName, 6, namespaceName);
 							}
 							if (ret.Length == 0)
 							{
-								ret = inns;
+								ret = namespaceItems;
 							}
 							else
 							{
-								ILIDEData[] ou = new ILIDEData[fns.Count + ret.Length];
-								for (int g = 0; g != fns.Count + ret.Length; g++)
+								ILIDEData[] merged = new ILIDEData[namespaces.Count + ret.Length];
+								for (int g = 0; g != namespaces.Count + ret.Length; g++)
 								{
-									if (g >= fns.Count)
+									if (g >= namespaces.Count)
 									{
-										ou[g] = ret[g - fns.Count];
+										merged[g] = ret[g - namespaces.Count];
 									}
 									else
 									{
-										ou[g] = inns[g];
+										merged[g] = namespaceItems[g];
 									}
 								}
-								ret = ou;
+								ret = merged;
 							}
 						}
                     }
@@ -1242,62 +1241,62 @@ public class ILIDEDataProvider : ICompletionDataProvider
 			///
 			if (charTyped == '/')
 			{
-				if (!ith)
+				if (!inAssembly)
 				{
 					// After '/', the classes nested in a source class are listed. Only tabs are
-					// trimmed, so a leading space in tw makes the lookup fail and nothing is
+					// trimmed, so a leading space in lastWord makes the lookup fail and nothing is
 					// listed.
-					Parser.Class cls = GetClass(tw.Trim(new char[] { '\t' }), IntelliSense.parser);
+					Parser.Class cls = GetClass(lastWord.Trim(new char[] { '\t' }), IntelliSense.parser);
 					if (cls != null)
 					{
-						int thh = cls.Classes.Count;
+						int size = cls.Classes.Count;
 						if (IntelliSense.ILXSupport)
 						{
-							thh = thh + cls.Closures.Count + cls.Classunions.Count;
+							size = size + cls.Closures.Count + cls.Classunions.Count;
 						}
-						ret = new ILIDEData[thh];
+						ret = new ILIDEData[size];
 						for (int v = 0; v < cls.Classes.Count; v++)
 						{
 							Parser.Class sub = (Parser.Class)cls.Classes[v];
-							int ft = 0;
+							int image = 0;
 							if (sub.Type == Parser.ClassTypes.Delegate)
 							{
-								ft = 1;
+								image = 1;
 							}
 							if (sub.Type == Parser.ClassTypes.Enum)
 							{
-								ft = 2;
+								image = 2;
 							}
 							if (sub.Type == Parser.ClassTypes.Interface)
 							{
-								ft = 4;
+								image = 4;
 							}
 							if (sub.Type == Parser.ClassTypes.Object)
 							{
-								ft = 0;
+								image = 0;
 							}
 							if (sub.Type == Parser.ClassTypes.ValueType)
 							{
-								ft = 8;
+								image = 8;
 							}
-							string tvn = sub.Name;
-							string sn = sub.Name;
+							string insert = sub.Name;
+							string display = sub.Name;
 							if (sub.Generics != null)
 							{
 								if (sub.Generics.Count > 0)
 								{
-									string sqw = "";
-									string gny = "";
+									string typeSpecs = "";
+									string parameters = "";
 									foreach (Parser.GenericSpec g in sub.Generics)
 									{
-										sqw = sqw + ",TypeSpec";
-										gny = gny + ",(" + g.Constraint + ") " + g.Name;
+										typeSpecs = typeSpecs + ",TypeSpec";
+										parameters = parameters + ",(" + g.Constraint + ") " + g.Name;
 									}
-									tvn = tvn + "<" + sqw.Trim(new char[] { ',' }) + ">";
-									sn = sn + "<" + gny.Trim(new char[] { ',' }) + ">";
+									insert = insert + "<" + typeSpecs.Trim(new char[] { ',' }) + ">";
+									display = display + "<" + parameters.Trim(new char[] { ',' }) + ">";
 								}
 							}
-							ret[v] = new ILIDEData(sn, ft, tvn);
+							ret[v] = new ILIDEData(display, image, insert);
 						}
 						if (IntelliSense.ILXSupport)
 						{
@@ -1305,48 +1304,48 @@ public class ILIDEDataProvider : ICompletionDataProvider
 							for (int v = 0; v < cls.Closures.Count; v++)
 							{
 								Parser.Closure clo = (Parser.Closure)cls.Closures[v];
-								string tvn = clo.Name;
-								string sn = clo.Name;
+								string insert = clo.Name;
+								string display = clo.Name;
 								if (clo.Generics != null)
 								{
 									if (clo.Generics.Count > 0)
 									{
-										string sqw = "";
-										string gny = "";
+										string typeSpecs = "";
+										string parameters = "";
 										foreach (Parser.GenericSpec g in clo.Generics)
 										{
-											sqw = sqw + ",TypeSpec";
-											gny = gny + ",(" + g.Constraint + ") " + g.Name;
+											typeSpecs = typeSpecs + ",TypeSpec";
+											parameters = parameters + ",(" + g.Constraint + ") " + g.Name;
 										}
-										tvn = tvn + "<" + sqw.Trim(new char[] { ',' }) + ">";
-										sn = sn + "<" + gny.Trim(new char[] { ',' }) + ">";
+										insert = insert + "<" + typeSpecs.Trim(new char[] { ',' }) + ">";
+										display = display + "<" + parameters.Trim(new char[] { ',' }) + ">";
 									}
 								}
-								sn = sn + " (" + clo.Environment + ")";
-								ret[cls.Classes.Count + v] = new ILIDEData(sn, 13, tvn);
+								display = display + " (" + clo.Environment + ")";
+								ret[cls.Classes.Count + v] = new ILIDEData(display, 13, insert);
 							}
 							//UNIONS
 							for (int v = 0; v < cls.Classunions.Count; v++)
 							{
 								Parser.Classunion un = (Parser.Classunion)cls.Classunions[v];
-								string tvn = un.Name;
-								string sn = un.Name;
+								string insert = un.Name;
+								string display = un.Name;
 								if (un.Generics != null)
 								{
 									if (un.Generics.Count > 0)
 									{
-										string sqw = "";
-										string gny = "";
+										string typeSpecs = "";
+										string parameters = "";
 										foreach (Parser.GenericSpec g in un.Generics)
 										{
-											sqw = sqw + ",TypeSpec";
-											gny = gny + ",(" + g.Constraint + ") " + g.Name;
+											typeSpecs = typeSpecs + ",TypeSpec";
+											parameters = parameters + ",(" + g.Constraint + ") " + g.Name;
 										}
-										tvn = tvn + "<" + sqw.Trim(new char[] { ',' }) + ">";
-										sn = sn + "<" + gny.Trim(new char[] { ',' }) + ">";
+										insert = insert + "<" + typeSpecs.Trim(new char[] { ',' }) + ">";
+										display = display + "<" + parameters.Trim(new char[] { ',' }) + ">";
 									}
 								}
-								ret[cls.Classes.Count + cls.Closures.Count + v] = new ILIDEData(sn, 15, tvn);
+								ret[cls.Classes.Count + cls.Closures.Count + v] = new ILIDEData(display, 15, insert);
 							}
 						}
 					}
@@ -1356,100 +1355,100 @@ public class ILIDEDataProvider : ICompletionDataProvider
 					try
 					{
 						int dot = 0;
-						string t = "";
-						if (tw.IndexOf(".") != -1)
+						string typeName = "";
+						if (lastWord.IndexOf(".") != -1)
 						{
 							// The text after the last dot is the declaring type name, and the text
 							// before it is the namespace. For example, "System.Environment" gives
-							// t = "Environment" and tw = "System".
-							dot = tw.LastIndexOf(".");
-							t = tw.Substring(dot + 1);
-							tw = tw.Substring(0, dot);
+							// typeName = "Environment" and lastWord = "System".
+							dot = lastWord.LastIndexOf(".");
+							typeName = lastWord.Substring(dot + 1);
+							lastWord = lastWord.Substring(0, dot);
 						}
 						else
 						{
-							t = tw;
-							// A null tw matches types with no namespace, and nested types report
+							typeName = lastWord;
+							// A null lastWord matches types with no namespace, and nested types report
 							// their declaring type's namespace.
-							tw = null;
+							lastWord = null;
 						}
-						t = t.Trim(new char[] { '\'' });
-						Assembly oas;
-						if (rfs)
+						typeName = typeName.Trim(new char[] { '\'' });
+						Assembly assembly;
+						if (fromReference)
 						{
-							oas = Assembly.LoadFrom(ns);
+							assembly = Assembly.LoadFrom(assemblyName);
 						}
 						else
 						{
-							oas = Assembly.LoadWithPartialName(ns);
+							assembly = Assembly.LoadWithPartialName(assemblyName);
 						}
-						Module[] ms = oas.GetModules();
-						foreach (Module m in ms)
+						Module[] modules = assembly.GetModules();
+						foreach (Module m in modules)
 						{
-							Type[] ts = m.GetTypes();
-							int par = 0;
-							foreach (Type bt in ts)
+							Type[] types = m.GetTypes();
+							int count = 0;
+							foreach (Type type in types)
 							{
-								if (bt.Namespace == tw)
+								if (type.Namespace == lastWord)
 								{
-									if (bt.IsNestedAssembly || bt.IsNestedFamANDAssem || bt.IsNestedFamily || bt.IsNestedFamORAssem || bt.IsNestedPrivate || bt.IsNestedPublic)
+									if (type.IsNestedAssembly || type.IsNestedFamANDAssem || type.IsNestedFamily || type.IsNestedFamORAssem || type.IsNestedPrivate || type.IsNestedPublic)
 									{
 										// Only the immediate declaring type's simple name is
 										// compared. A nested type is listed under any same-named
 										// declaring type in that namespace.
-										if (bt.DeclaringType.Name == t)
+										if (type.DeclaringType.Name == typeName)
 										{
-											par++;
+											count++;
 										}
 									}
 								}
 							}
-							ret = new ILIDEData[par];
-							int q = 0;
-							foreach (Type bt in ts)
+							ret = new ILIDEData[count];
+							int slot = 0;
+							foreach (Type type in types)
 							{
-								if (bt.Namespace == tw)
+								if (type.Namespace == lastWord)
 								{
-									if (bt.IsNestedAssembly || bt.IsNestedFamANDAssem || bt.IsNestedFamily || bt.IsNestedFamORAssem || bt.IsNestedPrivate || bt.IsNestedPublic)
+									if (type.IsNestedAssembly || type.IsNestedFamANDAssem || type.IsNestedFamily || type.IsNestedFamORAssem || type.IsNestedPrivate || type.IsNestedPublic)
 									{
-										if (bt.DeclaringType.Name == t)
+										if (type.DeclaringType.Name == typeName)
 										{
-											string FirsTe = bt.Name;
-											if (FirsTe.IndexOf("<") != -1 || FirsTe.IndexOf(">") != -1 || FirsTe.IndexOf("`") != -1 || FirsTe.IndexOf("$") != -1 || FirsTe.IndexOf("-") != -1)
+											string name = type.Name;
+											if (name.IndexOf("<") != -1 || name.IndexOf(">") != -1 || name.IndexOf("`") != -1 || name.IndexOf("$") != -1 || name.IndexOf("-") != -1)
 											{
-												FirsTe = "'" + FirsTe + "'";
+												name = "'" + name + "'";
 											}
-											if (bt.IsClass)
+											if (type.IsClass)
 											{
-												Assembly curos = Assembly.LoadWithPartialName("mscorlib");
-												Module curom = curos.GetModules()[0];
-												Type d = curom.GetType("System.Delegate");
-												Type md = curom.GetType("System.MulticastDelegate");
-												if (bt.IsSubclassOf(d) || bt.IsSubclassOf(md))
+												Assembly mscorlib = Assembly.LoadWithPartialName("mscorlib");
+												Module mscorlibModule = mscorlib.GetModules()[0];
+												Type delegateType = mscorlibModule.GetType("System.Delegate");
+												Type multicastDelegateType = mscorlibModule.GetType("System.MulticastDelegate");
+												if (type.IsSubclassOf(delegateType) || type.IsSubclassOf(multicastDelegateType))
 												{
-													ret[q] = new ILIDEData(bt.FullName, 1, FirsTe);
-													q++;
+													ret[slot] = new ILIDEData(type.FullName, 1, name);
+													slot++;
 												}
 												else
 												{
-													ret[q] = new ILIDEData(bt.FullName, 0, FirsTe);
-													q++;
+													ret[slot] = new ILIDEData(type.FullName, 0, name);
+													slot++;
 												}
 											}
-											if (bt.IsEnum)
+											if (type.IsEnum)
 											{
-												ret[q] = new ILIDEData(bt.FullName, 2, FirsTe);
-												q++;
+												ret[slot] = new ILIDEData(type.FullName, 2, name);
+												slot++;
 											}
-											if (bt.IsInterface)
+											if (type.IsInterface)
 											{
-												ret[q] = new ILIDEData(bt.FullName, 4, FirsTe);
-												q++;
+												ret[slot] = new ILIDEData(type.FullName, 4, name);
+												slot++;
 											}
-											if (bt.IsValueType && !bt.IsEnum)
+											if (type.IsValueType && !type.IsEnum)
 											{
-												ret[q] = new ILIDEData(bt.FullName, 8, FirsTe);
-												q++;
+												ret[slot] = new ILIDEData(type.FullName, 8, name);
+												slot++;
 											}
 										}
 									}
@@ -1468,11 +1467,11 @@ public class ILIDEDataProvider : ICompletionDataProvider
 			//:
 			if (charTyped == ':')
 			{
-				if (!ith)
+				if (!inAssembly)
 				{
-					// tw is ":" only when the character before the one being typed is a colon. So
+					// lastWord is ":" only when the character before the one being typed is a colon. So
 					// "::" with nothing before it lists the global methods and fields.
-					if (tw == ":")
+					if (lastWord == ":")
 					{
 						if (IntelliSense.parser != null)
 						{
@@ -1489,43 +1488,43 @@ public class ILIDEDataProvider : ICompletionDataProvider
 								{
 									if (mthd.Generics.Count > 0)
 									{
-										string sqw = "";
-										string gny = "";
+										string typeSpecs = "";
+										string parameters = "";
 										foreach(Parser.GenericSpec g in mthd.Generics)
 										{
-											sqw=sqw+",TypeSpec";
-											gny=gny+","+g.Name;
+											typeSpecs=typeSpecs+",TypeSpec";
+											parameters=parameters+","+g.Name;
 										}
-										dispname = dispname + "<" + gny.Trim(new char[] { ',' }) + ">";
-										curname = curname + "<" + sqw.Trim(new char[] { ',' }) + ">";
+										dispname = dispname + "<" + parameters.Trim(new char[] { ',' }) + ">";
+										curname = curname + "<" + typeSpecs.Trim(new char[] { ',' }) + ">";
 									}
 								}
 								//Method Display
-								string curnm = mthd.ReturnType + " " + curname + "( " + mthd.ParamSignature + " )";
-								ret[main_i] = new ILIDEData(curnm, 5, dispname);
+								string signature = mthd.ReturnType + " " + curname + "( " + mthd.ParamSignature + " )";
+								ret[main_i] = new ILIDEData(signature, 5, dispname);
 								main_i++;
 							}
 							foreach (Parser.Field fld in IntelliSense.parser.Fields)
 							{
-                                string stns = "";
+                                string display = "";
 								// The display depends on the field form: "type name at label",
 								// "type name = value", or plain "type name". Any other form leaves
 								// the display empty.
 								if (fld.FieldType == Parser.FieldTypes.DataLabel)
 								{
-									stns = fld.Type + " " + fld.Name + " at " + fld.LabelOrValue;
+									display = fld.Type + " " + fld.Name + " at " + fld.LabelOrValue;
 								}
 								if (fld.FieldType == Parser.FieldTypes.Value)
 								{
-									stns = fld.Type + " " + fld.Name + " = " + fld.LabelOrValue;
+									display = fld.Type + " " + fld.Name + " = " + fld.LabelOrValue;
 								}
                                 if (fld.FieldType == Parser.FieldTypes.Normal)
                                 {
-                                    stns = fld.Type + " " + fld.Name;
+                                    display = fld.Type + " " + fld.Name;
                                 }
 								// Image 9 marks fields and 5 marks methods. The inserted text is
 								// the bare name, while the display is the full signature.
-								ret[main_i] = new ILIDEData(stns, 9, fld.Name);
+								ret[main_i] = new ILIDEData(display, 9, fld.Name);
 								main_i++;
 							}
 						}
@@ -1535,30 +1534,30 @@ public class ILIDEDataProvider : ICompletionDataProvider
 						// For "Outer/Inner::", the part before '/' selects the source class and
 						// any generic argument list is cut off. Only one level of nesting after
 						// '/' is resolved.
-						string w = tw.Trim(new char[] { ':', '\t' });
-						string gw = "";
-						if (w.IndexOf("/") == -1)
+						string classPath = lastWord.Trim(new char[] { ':', '\t' });
+						string className = "";
+						if (classPath.IndexOf("/") == -1)
 						{
-							gw = w;
+							className = classPath;
 						}
 						else
 						{
-							gw = w.Substring(0, w.IndexOf("/"));
+							className = classPath.Substring(0, classPath.IndexOf("/"));
 						}
-						if (gw.IndexOf("<") != -1 && gw.IndexOf(">") != -1)
+						if (className.IndexOf("<") != -1 && className.IndexOf(">") != -1)
 						{
-							gw = gw.Substring(0, gw.IndexOf("<")).Trim();
+							className = className.Substring(0, className.IndexOf("<")).Trim();
 						}
-						Parser.Class cls = GetClass(gw, IntelliSense.parser);
+						Parser.Class cls = GetClass(className, IntelliSense.parser);
 						if (cls != null)
 						{
-							if (w.IndexOf("/") != -1)
+							if (classPath.IndexOf("/") != -1)
 							{
-								string nestvar = w.Substring(w.IndexOf("/") + 1);
+								string nestedName = classPath.Substring(classPath.IndexOf("/") + 1);
 								Parser.Class nested = null;
 								foreach (Parser.Class sub in cls.Classes)
 								{
-									if (sub.Name == nestvar)
+									if (sub.Name == nestedName)
 									{
 										nested = sub;
 										break;
@@ -1589,43 +1588,43 @@ public class ILIDEDataProvider : ICompletionDataProvider
 								{
 									if (mthd.Generics.Count > 0)
 									{
-										string sqw = "";
-										string gny = "";
+										string typeSpecs = "";
+										string parameters = "";
 										foreach (Parser.GenericSpec g in mthd.Generics)
 										{
-											sqw = sqw + ",TypeSpec";
-											gny = gny + ",(" + g.Name;
+											typeSpecs = typeSpecs + ",TypeSpec";
+											parameters = parameters + ",(" + g.Name;
 										}
-										dispname = dispname + "<" + gny.Trim(new char[] { ',', '(',')' }) + ">";
-										curname = curname + "<" + sqw.Trim(new char[] { ',', '(', ')' }) + ">";
+										dispname = dispname + "<" + parameters.Trim(new char[] { ',', '(',')' }) + ">";
+										curname = curname + "<" + typeSpecs.Trim(new char[] { ',', '(', ')' }) + ">";
 									}
 								}
 								//Method Display
-								string curnm = mthd.ReturnType + " " + curname + "( " + mthd.ParamSignature + " )";
-								ret[main_i] = new ILIDEData(curnm, 5, dispname);
+								string signature = mthd.ReturnType + " " + curname + "( " + mthd.ParamSignature + " )";
+								ret[main_i] = new ILIDEData(signature, 5, dispname);
 								main_i++;
 							}
 							foreach (Parser.Field fld in cls.Fields)
 							{
-                                string stn = fld.Name;
-                                if (stn.IndexOf("<") != -1 || stn.IndexOf(">") != -1 || stn.IndexOf("`") != -1 || stn.IndexOf("$") != -1 || stn.IndexOf("-") != -1)
+                                string name = fld.Name;
+                                if (name.IndexOf("<") != -1 || name.IndexOf(">") != -1 || name.IndexOf("`") != -1 || name.IndexOf("$") != -1 || name.IndexOf("-") != -1)
                                 {
-                                    stn = "'" + stn + "'";
+                                    name = "'" + name + "'";
                                 }
-                                string stns = "";
+                                string display = "";
 								if (fld.FieldType == Parser.FieldTypes.DataLabel)
 								{
-									stns = fld.Type + " " + fld.Name + " at " + fld.LabelOrValue;
+									display = fld.Type + " " + fld.Name + " at " + fld.LabelOrValue;
 								}
 								if (fld.FieldType == Parser.FieldTypes.Value)
 								{
-									stns = fld.Type + " " + fld.Name + " = " + fld.LabelOrValue;
+									display = fld.Type + " " + fld.Name + " = " + fld.LabelOrValue;
 								}
 								if (fld.FieldType == Parser.FieldTypes.Normal)
 								{
-									stns = fld.Type + " " + fld.Name;
+									display = fld.Type + " " + fld.Name;
 								}
-								ret[main_i] = new ILIDEData(stns, 9, stn);
+								ret[main_i] = new ILIDEData(display, 9, name);
 								main_i++;
 							}
 						}
@@ -1638,129 +1637,129 @@ public class ILIDEDataProvider : ICompletionDataProvider
 					{
 						// Reflection names a nested type as Outer+Inner, while the source writes
 						// Outer/Inner. The slash is swapped so Module.GetType can find the type.
-						tw=Regex.Replace(tw,"/","+");
+						lastWord=Regex.Replace(lastWord,"/","+");
 						int dot = 0;
-						string t = "";
-						if (tw.IndexOf(".") != -1)
+						string typeName = "";
+						if (lastWord.IndexOf(".") != -1)
 						{
-							dot = tw.LastIndexOf(".");
-							t = tw.Substring(dot + 1);
+							dot = lastWord.LastIndexOf(".");
+							typeName = lastWord.Substring(dot + 1);
 							// This drops the last character of the type name; the ']' branch shows
 							// that the typed character is not yet in the text. For example,
-							// "System.String:" gives t = "String" and tw = "System".
-							t=t.Substring(0, t.Length - 1);
-							tw = tw.Substring(0, dot);
+							// "System.String:" gives typeName = "String" and lastWord = "System".
+							typeName=typeName.Substring(0, typeName.Length - 1);
+							lastWord = lastWord.Substring(0, dot);
 						}
 						else
 						{
-							// With no dot there is no namespace part. tw becomes null so fw is
+							// With no dot there is no namespace part. lastWord becomes null so fullName is
 							// just the type name.
-							t = tw.Substring(0, tw.Length - 1);
-							tw = null;
+							typeName = lastWord.Substring(0, lastWord.Length - 1);
+							lastWord = null;
 						}
-						t = t.Trim(new char[] { '\'' });
+						typeName = typeName.Trim(new char[] { '\'' });
 						// Quotes are removed because the source quotes names such as 'List`1', but
 						// reflection names carry no quotes.
-						t = t.Replace("'", "");
-						Assembly oas;
-						if (rfs)
+						typeName = typeName.Replace("'", "");
+						Assembly assembly;
+						if (fromReference)
 						{
-							oas = Assembly.LoadFrom(ns);
+							assembly = Assembly.LoadFrom(assemblyName);
 						}
 						else
 						{
-							oas = Assembly.LoadWithPartialName(ns);
+							assembly = Assembly.LoadWithPartialName(assemblyName);
 						}
-						Module[] ms = oas.GetModules();
-						foreach (Module m in ms)
+						Module[] modules = assembly.GetModules();
+						foreach (Module m in modules)
 						{
-							// ux collects accessor names, and method names containing a dot, so
+							// accessors collects accessor names, and method names containing a dot, so
 							// that GetMethods does not list them a second time. The match is by
 							// name, so an ordinary overload that shares an accessor's name is
 							// dropped from both the count and the fill.
-							ArrayList ux = new ArrayList();
-							string fw = "";
-							// fw is the full reflection name, namespace plus type, that
+							ArrayList accessors = new ArrayList();
+							string fullName = "";
+							// fullName is the full reflection name, namespace plus type, that
 							// Module.GetType needs.
-							if (tw != null)
+							if (lastWord != null)
 							{
-								fw = tw + "." + t;
+								fullName = lastWord + "." + typeName;
 							}
 							else
 							{
-								fw = t;
+								fullName = typeName;
 							}
-							// If the type is not found, thatz is null and the next line throws.
+							// If the type is not found, type is null and the next line throws.
 							// The outer catch then ends the whole member listing with whatever ret
 							// held.
-							Type thatz = m.GetType(fw);
+							Type type = m.GetType(fullName);
 							// Public, non-public, instance and static members are all included, so
 							// private members of referenced types are offered too.
 							BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static;
-							long ct = 0;
-							ct=ct+thatz.GetConstructors(flags).LongLength;
-							foreach (EventInfo ei in thatz.GetEvents(flags))
+							long count = 0;
+							count=count+type.GetConstructors(flags).LongLength;
+							foreach (EventInfo ei in type.GetEvents(flags))
 							{
 								if (ei.GetAddMethod() != null)
 								{
-									ux.Add(ei.GetAddMethod().Name);
-									ct++;
+									accessors.Add(ei.GetAddMethod().Name);
+									count++;
 								}
 								if (ei.GetRaiseMethod() != null)
 								{
-									ux.Add(ei.GetRaiseMethod().Name);
-									ct++;
+									accessors.Add(ei.GetRaiseMethod().Name);
+									count++;
 								}
 								if (ei.GetRemoveMethod() != null)
 								{
-									ux.Add(ei.GetRemoveMethod().Name);
-									ct++;
+									accessors.Add(ei.GetRemoveMethod().Name);
+									count++;
 								}
 							}
 							// Every field, literal or not, takes one slot.
-							ct = ct + thatz.GetFields(flags).LongLength;
-							foreach (PropertyInfo pi in thatz.GetProperties(flags))
+							count = count + type.GetFields(flags).LongLength;
+							foreach (PropertyInfo pi in type.GetProperties(flags))
 							{
 								if (pi.GetGetMethod() != null)
 								{
-									ux.Add(pi.GetGetMethod().Name);
-									ct++;
+									accessors.Add(pi.GetGetMethod().Name);
+									count++;
 								}
 								if (pi.GetSetMethod() != null)
 								{
-									ux.Add(pi.GetSetMethod().Name);
-									ct++;
+									accessors.Add(pi.GetSetMethod().Name);
+									count++;
 								}
 							}
-							foreach (MethodInfo mi in thatz.GetMethods(flags))
+							foreach (MethodInfo mi in type.GetMethods(flags))
 							{
-								// Method names that contain a dot are added to ux before the
+								// Method names that contain a dot are added to accessors before the
 								// lookup, so they are neither counted nor listed later.
 								if (mi.Name.IndexOf(".") != -1)
 								{
-									ux.Add(mi.Name);
+									accessors.Add(mi.Name);
 								}
-								int jj = ux.IndexOf(mi.Name);
-								if (jj <= -1)
+								int index = accessors.IndexOf(mi.Name);
+								if (index <= -1)
 								{
-									ct++;
+									count++;
 								}
 							}
 							// The size must equal the count built above it: constructors, plus the
 							// event and property accessors that exist, plus fields, plus only the
-							// methods whose names are not in ux. The fill loops below must apply
+							// methods whose names are not in accessors. The fill loops below must apply
 							// exactly the same filters, or slots stay null or the index runs past
 							// the end.
-							ret = new ILIDEData[ct];
-							int fx = 0;
-							foreach (ConstructorInfo ci in thatz.GetConstructors(flags))
+							ret = new ILIDEData[count];
+							int slot = 0;
+							foreach (ConstructorInfo ci in type.GetConstructors(flags))
 							{
-								string stn = ci.Name;
-								string sn = MethodInform(ci);
-								ret[fx] = new ILIDEData(sn, 5, stn);
-								fx++;
+								string name = ci.Name;
+								string display = MethodInform(ci);
+								ret[slot] = new ILIDEData(display, 5, name);
+								slot++;
 							}
-							foreach (EventInfo ei in thatz.GetEvents(flags))
+							foreach (EventInfo ei in type.GetEvents(flags))
 							{
                                 // Each accessor gets its own try, so a failure while formatting
                                 // one leaves its slot unfilled without losing the rest of the
@@ -1769,10 +1768,10 @@ public class ILIDEDataProvider : ICompletionDataProvider
                                 {
                                     if (ei.GetAddMethod() != null)
                                     {
-                                        string stn = ei.GetAddMethod().Name;
-                                        string sn = MethodInform(ei.GetAddMethod());
-                                        ret[fx] = new ILIDEData(sn, 3, stn);
-                                        fx++;
+                                        string name = ei.GetAddMethod().Name;
+                                        string display = MethodInform(ei.GetAddMethod());
+                                        ret[slot] = new ILIDEData(display, 3, name);
+                                        slot++;
                                     }
                                 }
                                 catch { }
@@ -1780,10 +1779,10 @@ public class ILIDEDataProvider : ICompletionDataProvider
                                 {
                                     if (ei.GetRaiseMethod() != null)
                                     {
-                                        string stn = ei.GetRaiseMethod().Name;
-                                        string sn = MethodInform(ei.GetRaiseMethod());
-                                        ret[fx] = new ILIDEData(sn, 3, stn);
-                                        fx++;
+                                        string name = ei.GetRaiseMethod().Name;
+                                        string display = MethodInform(ei.GetRaiseMethod());
+                                        ret[slot] = new ILIDEData(display, 3, name);
+                                        slot++;
                                     }
                                 }
                                 catch { }
@@ -1791,61 +1790,60 @@ public class ILIDEDataProvider : ICompletionDataProvider
                                 {
                                     if (ei.GetRemoveMethod() != null)
                                     {
-                                        string stn = ei.GetRemoveMethod().Name;
-                                        string sn = MethodInform(ei.GetRemoveMethod());
-                                        ret[fx] = new ILIDEData(sn, 3, stn);
-                                        fx++;
+                                        string name = ei.GetRemoveMethod().Name;
+                                        string display = MethodInform(ei.GetRemoveMethod());
+                                        ret[slot] = new ILIDEData(display, 3, name);
+                                        slot++;
                                     }
                                 }
                                 catch { }
 							}
-							foreach (FieldInfo fi in thatz.GetFields(flags))
+							foreach (FieldInfo fi in type.GetFields(flags))
 							{
-                                string stn = fi.Name;
-                                if (stn.IndexOf("<") != -1 || stn.IndexOf(">") != -1 || stn.IndexOf("`") != -1 || stn.IndexOf("$") != -1 || stn.IndexOf("-") != -1)
+                                string name = fi.Name;
+                                if (name.IndexOf("<") != -1 || name.IndexOf(">") != -1 || name.IndexOf("`") != -1 || name.IndexOf("$") != -1 || name.IndexOf("-") != -1)
                                 {
-                                    stn = "'" + stn + "'";
+                                    name = "'" + name + "'";
                                 }
-								string en = stn;
 								// The display shows the ilasm type and name, and literals also
 								// show their constant value.
-								string sn = GetNameForType(fi.FieldType) + " " + fi.Name;
+								string display = GetNameForType(fi.FieldType) + " " + fi.Name;
 								if (fi.IsLiteral)
 								{
 									// value__ is the enum's backing field, not a constant. Since
 									// it is not literal, this test only guards the branch.
-									if (thatz.IsEnum && fi.Name != "value__")
+									if (type.IsEnum && fi.Name != "value__")
 									{
 										// The enum instance only supplies a receiver; for a
 										// literal field GetValue returns the constant itself.
 										// Enum.Format with "x" renders it as hex digits, so the
 										// result reads like "= 0x00000001".
-										Enum o1 = (Enum)oas.CreateInstance(thatz.FullName);
-										o1 = (Enum)fi.GetValue(o1);
-										sn = sn + " = 0x" + Enum.Format(thatz, o1,"x");
+										Enum value = (Enum)assembly.CreateInstance(type.FullName);
+										value = (Enum)fi.GetValue(value);
+										display = display + " = 0x" + Enum.Format(type, value,"x");
 									}
 									else if (fi.FieldType.Name == "String")
 									{
-										sn = sn + " = \"" + fi.GetValue(null) + "\"";
+										display = display + " = \"" + fi.GetValue(null) + "\"";
 									}
 									else
 									{
-										sn = sn + " = " + fi.GetValue(null);
+										display = display + " = " + fi.GetValue(null);
 									}
 								}
-								ret[fx] = new ILIDEData(sn, 9, en);
-								fx++;
+								ret[slot] = new ILIDEData(display, 9, name);
+								slot++;
 							}
-							foreach (PropertyInfo pi in thatz.GetProperties(flags))
+							foreach (PropertyInfo pi in type.GetProperties(flags))
 							{
                                 try
                                 {
                                     if (pi.GetGetMethod() != null)
                                     {
-                                        string stn = pi.GetGetMethod().Name;
-                                        string sn = MethodInform(pi.GetGetMethod());
-                                        ret[fx] = new ILIDEData(sn, 7, stn);
-                                        fx++;
+                                        string name = pi.GetGetMethod().Name;
+                                        string display = MethodInform(pi.GetGetMethod());
+                                        ret[slot] = new ILIDEData(display, 7, name);
+                                        slot++;
                                     }
                                 }
                                 catch { }
@@ -1853,28 +1851,27 @@ public class ILIDEDataProvider : ICompletionDataProvider
                                 {
                                     if (pi.GetSetMethod() != null)
                                     {
-                                        string stn = pi.GetSetMethod().Name;
-                                        string sn = MethodInform(pi.GetSetMethod());
-                                        ret[fx] = new ILIDEData(sn, 7, stn);
-                                        fx++;
+                                        string name = pi.GetSetMethod().Name;
+                                        string display = MethodInform(pi.GetSetMethod());
+                                        ret[slot] = new ILIDEData(display, 7, name);
+                                        slot++;
                                     }
                                 }
                                 catch { }
                             }
-							foreach (MethodInfo mi in thatz.GetMethods(flags))
+							foreach (MethodInfo mi in type.GetMethods(flags))
 							{
-								int i = ux.IndexOf(mi.Name);
+								int i = accessors.IndexOf(mi.Name);
 								if (i <= -1)
 								{
-                                    string stn = mi.Name;
-                                    if (stn.IndexOf("<") != -1 || stn.IndexOf(">") != -1 || stn.IndexOf("`") != -1 || stn.IndexOf("$") != -1 || stn.IndexOf("-") != -1)
+                                    string name = mi.Name;
+                                    if (name.IndexOf("<") != -1 || name.IndexOf(">") != -1 || name.IndexOf("`") != -1 || name.IndexOf("$") != -1 || name.IndexOf("-") != -1)
                                     {
-                                        stn = "'" + stn + "'";
+                                        name = "'" + name + "'";
                                     }
-                                    string en = stn;
-									string sn = MethodInform(mi);
-									ret[fx] = new ILIDEData(sn, 5, en);
-									fx++;
+									string display = MethodInform(mi);
+									ret[slot] = new ILIDEData(display, 5, name);
+									slot++;
 								}
 							}
 						}
@@ -1894,12 +1891,12 @@ public class ILIDEDataProvider : ICompletionDataProvider
 
 				// This copies everything except the trailing null, so the completion window never
 				// receives a null entry at the end.
-				ILIDEData[] fs = new ILIDEData[ret.LongLength - 1];
+				ILIDEData[] trimmed = new ILIDEData[ret.LongLength - 1];
 				for (int i = 0; i < ret.LongLength - 1; i++)
 				{
-					fs[i] = ret[i];
+					trimmed[i] = ret[i];
 				}
-				return fs;
+				return trimmed;
 			}
 			else
 			{
@@ -1919,41 +1916,40 @@ public class ILIDEDataProvider : ICompletionDataProvider
 	/// Resolves a dotted path such as "A.B.C" one segment at a time from the global namespaces. It
 	/// returns null if any segment is missing, or if p is null.
 	/// </summary>
-	public Parser.Namespace GetNamespace(string coso, Parser.Global p)
+	public Parser.Namespace GetNamespace(string path, Parser.Global p)
 	{
 		if (p == null)
 		{
 			return null;
 		}
-		string w=coso;
-		Parser.Container tp = null;
-		string[] d = w.Split(new char[] { '.' });
+		Parser.Container current = null;
+		string[] segments = path.Split(new char[] { '.' });
 		// The first segment is matched only against top-level namespaces; the later segments
 		// search the children of the previous match.
-		foreach(Parser.Namespace px in p.Namespaces)
+		foreach(Parser.Namespace child in p.Namespaces)
 		{
-			if (px.Name == d[0])
+			if (child.Name == segments[0])
 			{
-				tp = px;
+				current = child;
 				break;
 			}
 		}
-		if (tp == null)
+		if (current == null)
 		{
 			return null;
 		}
-        if (d.Length == 1)
+        if (segments.Length == 1)
         {
-            return (Parser.Namespace)tp;
+            return (Parser.Namespace)current;
         }
-        for (int i = 1; i < d.Length; i++)
+        for (int i = 1; i < segments.Length; i++)
         {
             Parser.Container next = null;
-            foreach (Parser.Namespace px in tp.Namespaces)
+            foreach (Parser.Namespace child in current.Namespaces)
             {
-                if (px.Name == d[i])
+                if (child.Name == segments[i])
                 {
-                    next = px;
+                    next = child;
                     break;
                 }
             }
@@ -1961,41 +1957,41 @@ public class ILIDEDataProvider : ICompletionDataProvider
             {
                 return null;
             }
-            tp = next;
+            current = next;
         }
-		return (Parser.Namespace)tp;
+		return (Parser.Namespace)current;
 	}
         /// <summary>
         /// A name without a dot is looked up among global classes. "Ns.Sub.Cls" looks up Cls in the
         /// namespace "Ns.Sub".
         /// </summary>
-        public Parser.Class GetClass(string coso, Parser.Global p)
+        public Parser.Class GetClass(string path, Parser.Global p)
         {
             if (p == null)
             {
                 return null;
             }
-            if (coso.IndexOf(".") == -1)
+            if (path.IndexOf(".") == -1)
             {
-            foreach (Parser.Class px in p.Classes)
+            foreach (Parser.Class candidate in p.Classes)
             {
-                    if (px.Name == coso)
+                    if (candidate.Name == path)
                     {
-                        return px;
+                        return candidate;
                     }
             }
             }
             else
             {
-                string wild = coso.Substring(0, coso.LastIndexOf("."));
+                string namespacePath = path.Substring(0, path.LastIndexOf("."));
                 // GetNamespace returns null for an unknown path, and the foreach then throws to
                 // the caller. The callers here run inside the catch of GenerateCompletionData.
-                Parser.Namespace dns = GetNamespace(wild, p);
-                foreach (Parser.Class px in dns.Classes)
+                Parser.Namespace parent = GetNamespace(namespacePath, p);
+                foreach (Parser.Class candidate in parent.Classes)
                 {
-                    if (px.Name == coso.Substring(coso.LastIndexOf(".") + 1))
+                    if (candidate.Name == path.Substring(path.LastIndexOf(".") + 1))
                     {
-                        return px;
+                        return candidate;
                     }
                 }
             }
@@ -2007,21 +2003,21 @@ public class ILIDEDataProvider : ICompletionDataProvider
 		/// </summary>
 		public string MethodInform(MethodInfo mi)
 		{
-			string sn = GetNameForType(mi.ReturnType) + " ";
-			sn = sn + mi.Name + "(";
-			ParameterInfo[] pi = mi.GetParameters();
-			int z = 0;
-			foreach(ParameterInfo pmi in pi)
+			string signature = GetNameForType(mi.ReturnType) + " ";
+			signature = signature + mi.Name + "(";
+			ParameterInfo[] parameters = mi.GetParameters();
+			int index = 0;
+			foreach(ParameterInfo parameter in parameters)
 			{
-				if (z != 0)
+				if (index != 0)
 				{
-					sn = sn + ",";
+					signature = signature + ",";
 				}
-				sn = sn + " " + GetNameForType(pmi.ParameterType);
-				z++;
+				signature = signature + " " + GetNameForType(parameter.ParameterType);
+				index++;
 			}
-			sn = sn + " )";
-			return sn;
+			signature = signature + " )";
+			return signature;
 		}
 		/// <summary>
 		/// Maps reflection types to ilasm type keywords, so that signatures read like the source.
@@ -2029,70 +2025,69 @@ public class ILIDEDataProvider : ICompletionDataProvider
 		public string GetNameForType(Type Type)
 		{
 			// A generic parameter, or a type built on one, has no full name.
-			string curos = Type.FullName ?? Type.Name;
-			string hstr;
+			string fullName = Type.FullName ?? Type.Name;
+			string name;
 			// Trailing brackets are stripped before the lookup, so "System.Int32[]" maps to
 			// "int32" and gets "[]" back at the end.
-			hstr = curos.TrimEnd(new char[] {'[',']'});
-			string hs = hstr;
-			switch (hs)
+			name = fullName.TrimEnd(new char[] {'[',']'});
+			switch (name)
 			{
 				case "System.Void":
-					hstr = "void";
+					name = "void";
 					break;
 				case "System.Boolean":
-					hstr = "bool";
+					name = "bool";
 					break;
 				case "System.Char":
-					hstr = "char";
+					name = "char";
 					break;
 				case "System.SByte":
-					hstr = "int8";
+					name = "int8";
 					break;
 				case "System.Byte":
-					hstr = "unsigned int8";
+					name = "unsigned int8";
 					break;
 				case "System.Int16":
-					hstr = "int16";
+					name = "int16";
 					break;
 				case "System.UInt16":
-					hstr = "unsigned int16";
+					name = "unsigned int16";
 					break;
 				case "System.Int32":
-					hstr = "int32";
+					name = "int32";
 					break;
 				case "System.UInt32":
-					hstr = "unsigned int32";
+					name = "unsigned int32";
 					break;
 				case "System.Int64":
-					hstr = "int64";
+					name = "int64";
 					break;
 				case "System.UInt64":
-					hstr = "unsigned int64";
+					name = "unsigned int64";
 					break;
 				case "System.Single":
-					hstr = "float32";
+					name = "float32";
 					break;
 				case "System.Double":
-					hstr = "float64";
+					name = "float64";
 					break;
 				case "System.TypedReference":
-					hstr = "typedref";
+					name = "typedref";
 					break;
 				case "System.IntPtr":
-					hstr = "native int";
+					name = "native int";
 					break;
 				case "System.UIntPtr":
-					hstr = "unsigned native int";
+					name = "unsigned native int";
 					break;
 				case "System.Object":
-					hstr = "object";
+					name = "object";
 					break;
 				case "System.String":
-					hstr = "string";
+					name = "string";
 					break;
 				case "System.Currency":
-					hstr = "currency";
+					name = "currency";
 					break;
 				default:
 					// An array is named by its element type, which gets "[]" back at the end.
@@ -2100,26 +2095,26 @@ public class ILIDEDataProvider : ICompletionDataProvider
 					if (element.IsGenericParameter)
 					{
 						// A type parameter is written "!T", a method's type parameter "!!T".
-						hstr = (element.DeclaringMethod != null ? "!!" : "!") + element.Name;
+						name = (element.DeclaringMethod != null ? "!!" : "!") + element.Name;
 					}
 					else if (element.IsValueType == true)
 					{
 						// Any other type is written with its assembly in brackets, for example
 						// "class [mscorlib]System.Text.StringBuilder". Value types use "valuetype"
 						// instead of "class".
-						hstr = "valuetype " + "[" + element.Assembly.GetName().Name + "]" + (element.FullName ?? element.Name);
+						name = "valuetype " + "[" + element.Assembly.GetName().Name + "]" + (element.FullName ?? element.Name);
 					}
 					else
 					{
-						hstr = "class " + "[" + element.Assembly.GetName().Name + "]" + (element.FullName ?? element.Name);
+						name = "class " + "[" + element.Assembly.GetName().Name + "]" + (element.FullName ?? element.Name);
 					}
 					break;
 			}
 			if (Type.IsArray == true)
 			{
-				return hstr + "[]";
+				return name + "[]";
 			}
-			return hstr;
+			return name;
 		}
 		/// <summary>
 		/// Constructor form of the signature. It has no return type, so ".ctor( int32 )" is
@@ -2127,20 +2122,20 @@ public class ILIDEDataProvider : ICompletionDataProvider
 		/// </summary>
 		public string MethodInform(ConstructorInfo mi)
 		{
-			string sn = mi.Name + "(";
-			ParameterInfo[] pi = mi.GetParameters();
-			int z = 0;
-			foreach (ParameterInfo pmi in pi)
+			string signature = mi.Name + "(";
+			ParameterInfo[] parameters = mi.GetParameters();
+			int index = 0;
+			foreach (ParameterInfo parameter in parameters)
 			{
-				if (z != 0)
+				if (index != 0)
 				{
-					sn = sn + ",";
+					signature = signature + ",";
 				}
-				sn = sn + " " + GetNameForType(pmi.ParameterType);
-				z++;
+				signature = signature + " " + GetNameForType(parameter.ParameterType);
+				index++;
 			}
-			sn = sn + " )";
-			return sn;
+			signature = signature + " )";
+			return signature;
 		}
 
 }
