@@ -1099,8 +1099,8 @@ namespace Assemblier{
 			string fname=Type.FullName ?? Type.Name;
             string typ2;
             char[] endType = new char [2];
-            endType[0]=(System.Char)91; //[
-            endType[1]=(System.Char)93; //]
+            endType[0]='[';
+            endType[1]=']';
             typ2=fname.TrimEnd(endType);
 
 			string type;
@@ -1292,7 +1292,7 @@ namespace Assemblier{
                     mys.WaitForExit ();
                     // Strips vertical tab characters (char 11) from both ends, and collapses
                     // "\r\r\n" into a normal line break.
-                    salida=salida.Trim (new char[]{(char)11});
+                    salida=salida.Trim (new char[]{'\v'});
                     salida=salida.Replace ("\r\r\n", "\r\n");
 
                     // For a type with a namespace, only the text between the two banner lines is
@@ -1367,7 +1367,7 @@ namespace Assemblier{
                 mys.Start ();
                 string salida=mys.StandardOutput.ReadToEnd();
                 mys.WaitForExit ();
-                salida=salida.Trim (new char[]{(char)11});
+                salida=salida.Trim (new char[]{'\v'});
                 salida=salida.Replace ("\r\r\n", "\r\n");
 
                 if (type.IndexOf (".")>-1) 
@@ -1413,7 +1413,7 @@ namespace Assemblier{
                 mys.Start ();
                 string salida=mys.StandardOutput.ReadToEnd();
                 mys.WaitForExit ();
-                salida=salida.Trim (new char[]{(char)11});
+                salida=salida.Trim (new char[]{'\v'});
                 salida=salida.Replace ("\r\r\n", "\r\n");
 
                 string un="\r\n//\r\n// ============== CLASS STRUCTURE DECLARATION ==================";

@@ -410,16 +410,16 @@ namespace MyFormProject
 			    			// deserialization succeeds.
 			    			string aux2 = sr.ReadToEnd();
 			    			string s2 = System.IO.Path.GetTempFileName();
-			    			System.IO.StreamWriter sr2 = new System.IO.StreamWriter(s2);
-			    			sr2.Write(aux2);
-			    			sr2.Flush();
-			    			sr2.Close();
+			    			System.IO.StreamWriter writer = new System.IO.StreamWriter(s2);
+			    			writer.Write(aux2);
+			    			writer.Flush();
+			    			writer.Close();
 			    			System.IO.StreamReader sr3 = new System.IO.StreamReader(s2);
-			    			XmlSerializer sr4 = new XmlSerializer(typeof(ILProject));
+			    			XmlSerializer serializer = new XmlSerializer(typeof(ILProject));
 			    			// DTD processing is prohibited and no resolver is set, so the project
 			    			// XML cannot pull in external entities or documents.
 			    			XmlReader xr = XmlReader.Create(sr3, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null });
-			    			ILProject p = (ILProject) sr4.Deserialize(xr);
+			    			ILProject p = (ILProject) serializer.Deserialize(xr);
 			    			if (p.IsILX) s += "x";
 			    			sr3.Close();
 			    			System.IO.FileInfo file1 = new System.IO.FileInfo(s2);
@@ -473,14 +473,14 @@ namespace MyFormProject
 		    			if (file.Exists || System.IO.File.Exists(s + "x")) {
 			    			string aux2 = sr.ReadToEnd();
 			    			string s2 = System.IO.Path.GetTempFileName();
-			    			System.IO.StreamWriter sr2 = new System.IO.StreamWriter(s2);
-			    			sr2.Write(aux2);
-			    			sr2.Flush();
-			    			sr2.Close();
+			    			System.IO.StreamWriter writer = new System.IO.StreamWriter(s2);
+			    			writer.Write(aux2);
+			    			writer.Flush();
+			    			writer.Close();
 			    			System.IO.StreamReader sr3 = new System.IO.StreamReader(s2);
-			    			XmlSerializer sr4 = new XmlSerializer(typeof(ILProject));
+			    			XmlSerializer serializer = new XmlSerializer(typeof(ILProject));
 			    			XmlReader xr = XmlReader.Create(sr3, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null });
-			    			ILProject p = (ILProject) sr4.Deserialize(xr);
+			    			ILProject p = (ILProject) serializer.Deserialize(xr);
 			    			if (p.IsILX) s += "x";
 			    			sr3.Close();
 			    			System.IO.FileInfo file1 = new System.IO.FileInfo(s2);
@@ -724,11 +724,11 @@ namespace MyFormProject
 					Process pr = new Process();
 					pr.StartInfo=p;
 					pr.Start();
-					string the = pr.StandardOutput.ReadToEnd();
+					string output = pr.StandardOutput.ReadToEnd();
 					pr.WaitForExit();
 					frmCompile fc = new frmCompile();
 					fc.Text = "PE Verification Results";
-					fc.textBox1.Text = the;
+					fc.textBox1.Text = output;
 					if (pr.ExitCode != 0) {
 						fc.pictBien.Visible = false;
 						fc.lblResult.Text = "There are errors on the PE executable";

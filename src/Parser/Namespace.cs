@@ -150,19 +150,19 @@ namespace Parser
                         catch{}
 
                         //Arma el text sin Token[0] ni Token[1]
-                        string text2 = "";
+                        string body = "";
                         // These are the lines from the opening brace through the closing brace,
                         // inclusive; the outer braces are cut off below.
                         for(int j=startline; j<endline; j++)
                         {
-                            text2 += lines[j]+"\r\n";
+                            body += lines[j]+"\r\n";
                         }
 
-                        int s1 = text2.IndexOf("{");
-                        int s2 = text2.LastIndexOf("}");
+                        int s1 = body.IndexOf("{");
+                        int s2 = body.LastIndexOf("}");
                         // If no braces were found, s1 is -1 and Substring throws, and the outer
                         // catch drops this namespace.
-                        text2 = text2.Substring(s1+1, s2-s1-1);
+                        body = body.Substring(s1+1, s2-s1-1);
 
                         // Line numbers are absolute: each position relative to this text is offset
                         // by initLine, which is the first line of this block in the parent file.
@@ -172,7 +172,7 @@ namespace Parser
                         // The child is filled with realparent as its parent, so it merges into any
                         // same-named namespace found there.
                         Namespace realparent = (Namespace)this.ReturnRealNamespace(child.Name, this);
-                        child.Fill(text2, startline + initLine, realparent);
+                        child.Fill(body, startline + initLine, realparent);
                     }
                     catch{}
                 }
@@ -382,31 +382,31 @@ namespace Parser
 
                         try
                         {
-                            string text2 = "";
+                            string body = "";
                             if(startline == endline)
                             {
                                 // For a one-line block the class body is taken from line i, which
                                 // the brace scan left on the opening line.
-                                text2 = lines[i];
+                                body = lines[i];
                             }
                             else
                             {
                                 for(int j=startline; j<endline; j++)
                                 {
-                                    text2 += lines[j]+"\r\n";
+                                    body += lines[j]+"\r\n";
                                 }
                             }
 
-                            int s1 = text2.IndexOf("{");
-                            int s2 = text2.LastIndexOf("}");
-                            text2 = text2.Substring(s1+1, s2-s1-1);
+                            int s1 = body.IndexOf("{");
+                            int s2 = body.LastIndexOf("}");
+                            body = body.Substring(s1+1, s2-s1-1);
 
                             c.StartLine = startline + initLine;
                             c.EndLine = endline + initLine;
 
                             // c.Fill gets the absolute line of the opening brace, so nested
                             // members are numbered in file coordinates.
-                            c.Fill(text2, startline+initLine);
+                            c.Fill(body, startline+initLine);
                         }
                         catch{}
 
@@ -809,27 +809,27 @@ namespace Parser
 
                         try
                         {
-                            string text2 = "";
+                            string body = "";
                             if(startline == endline)
                             {
-                                text2 = lines[i];
+                                body = lines[i];
                             }
                             else
                             {
                                 for(int j=startline; j<endline; j++)
                                 {
-                                    text2 += lines[j]+"\r\n";
+                                    body += lines[j]+"\r\n";
                                 }
                             }
 
-                            int s1 = text2.IndexOf("{");
-                            int s2 = text2.LastIndexOf("}");
-                            text2 = text2.Substring(s1+1, s2-s1-1);
+                            int s1 = body.IndexOf("{");
+                            int s2 = body.LastIndexOf("}");
+                            body = body.Substring(s1+1, s2-s1-1);
 
                             cu.StartLine = startline + initLine;
                             cu.EndLine = endline + initLine;
 
-                            cu.Fill(text2, startline+initLine);
+                            cu.Fill(body, startline+initLine);
                         }
                         catch{}
 

@@ -137,10 +137,10 @@ namespace Parser
 						// list.
 						for(int j=firstIndex;j<=startLine;j++)
 						{
-							declaration=declaration+lines[j].Trim(new char[]{'\n','\r','\t',(char)8,' '})+" ";
+							declaration=declaration+lines[j].Trim(new char[]{'\n','\r','\t','\b',' '})+" ";
 						}
 						
-						line=NoCorchetes(declaration).Trim(new char[]{'\n','\r','\t',(char)8,' '});
+						line=NoCorchetes(declaration).Trim(new char[]{'\n','\r','\t','\b',' '});
 
 						// split de los tokens que aparecen en la linea
 						string[] words2=line.Split(new char[]{' '});
@@ -369,10 +369,10 @@ namespace Parser
 					string declaration="";
 					for(int j=firstIndex;j<=startLine;j++)
 					{
-						declaration=declaration+lines[j].Trim(new char[]{'\n','\r','\t',(char)8,' '})+" ";
+						declaration=declaration+lines[j].Trim(new char[]{'\n','\r','\t','\b',' '})+" ";
 					}
 					
-					line=NoCorchetes(declaration).Trim(new char[]{'\n','\r','\t',(char)8,' '});
+					line=NoCorchetes(declaration).Trim(new char[]{'\n','\r','\t','\b',' '});
 
 					// split de los tokens que aparecen en la linea
 					string[] words2=line.Split(new char[]{' '});
@@ -561,10 +561,10 @@ namespace Parser
 						string declaration="";
 						for(int j=firstIndex;j<=startLine;j++)
 						{
-							declaration=declaration+lines[j].Trim(new char[]{'\n','\r','\t',(char)8,' '})+" ";
+							declaration=declaration+lines[j].Trim(new char[]{'\n','\r','\t','\b',' '})+" ";
 						}
 						
-						line=NoCorchetes(declaration).Trim(new char[]{'\n','\r','\t',(char)8,' '});
+						line=NoCorchetes(declaration).Trim(new char[]{'\n','\r','\t','\b',' '});
 
 						// split de los tokens que aparecen en la linea
 						string[] words2=line.Split(new char[]{' '});
@@ -724,10 +724,10 @@ namespace Parser
 							string declaration="";
 							for(int j=firstIndex;j<=startLine;j++)
 							{
-								declaration=declaration+lines[j].Trim(new char[]{'\n','\r','\t',(char)8,' '})+" ";
+								declaration=declaration+lines[j].Trim(new char[]{'\n','\r','\t','\b',' '})+" ";
 							}
 						
-							line=NoCorchetes(declaration).Trim(new char[]{'\n','\r','\t',(char)8,' '});
+							line=NoCorchetes(declaration).Trim(new char[]{'\n','\r','\t','\b',' '});
 
 							// split de los tokens que aparecen en la linea
 							string[] words2=line.Split(new char[]{' '});
