@@ -1279,17 +1279,17 @@ namespace Assemblier{
                     string sdkroot=(string)base1.OpenSubKey (@"SOFTWARE\Microsoft\.NETFramework", false).GetValue ("sdkInstallRootv"+vers);
                     // The path is built by plain concatenation, so it relies on the registered
                     // root ending in a separator before "bin".
-                    string applic=System.IO.Path.Combine (sdkroot+"bin", "ildasm.exe");
-                    System.Diagnostics.ProcessStartInfo startinfo= new System.Diagnostics.ProcessStartInfo (applic, arguments);
+                    string ildasmPath=System.IO.Path.Combine (sdkroot+"bin", "ildasm.exe");
+                    System.Diagnostics.ProcessStartInfo startinfo= new System.Diagnostics.ProcessStartInfo (ildasmPath, arguments);
                     startinfo.UseShellExecute=false;
                     startinfo.RedirectStandardOutput=true;
-                    System.Diagnostics.Process mys=new System.Diagnostics.Process ();
-                    mys.StartInfo=startinfo;
+                    System.Diagnostics.Process ildasm=new System.Diagnostics.Process ();
+                    ildasm.StartInfo=startinfo;
                     // Output is redirected and fully read before WaitForExit, so the child cannot
                     // block on a full pipe.
-                    mys.Start ();
-                    string salida=mys.StandardOutput.ReadToEnd();
-                    mys.WaitForExit ();
+                    ildasm.Start ();
+                    string salida=ildasm.StandardOutput.ReadToEnd();
+                    ildasm.WaitForExit ();
                     // Strips vertical tab characters (char 11) from both ends, and collapses
                     // "\r\r\n" into a normal line break.
                     salida=salida.Trim (new char[]{'\v'});
@@ -1358,15 +1358,15 @@ namespace Assemblier{
                 string vers=System.Environment.Version.Major.ToString()+"."+System.Environment.Version.Minor.ToString();
                 Microsoft.Win32.RegistryKey base1=Microsoft.Win32.Registry.LocalMachine;
                 string sdkroot=(string)base1.OpenSubKey (@"SOFTWARE\Microsoft\.NETFramework", false).GetValue ("sdkInstallRootv"+vers);
-                string applic=System.IO.Path.Combine (sdkroot+"bin", "ildasm.exe");
-                System.Diagnostics.ProcessStartInfo startinfo= new System.Diagnostics.ProcessStartInfo (applic, arguments);
+                string ildasmPath=System.IO.Path.Combine (sdkroot+"bin", "ildasm.exe");
+                System.Diagnostics.ProcessStartInfo startinfo= new System.Diagnostics.ProcessStartInfo (ildasmPath, arguments);
                 startinfo.UseShellExecute=false;
                 startinfo.RedirectStandardOutput=true;
-                System.Diagnostics.Process mys=new System.Diagnostics.Process ();
-                mys.StartInfo=startinfo;
-                mys.Start ();
-                string salida=mys.StandardOutput.ReadToEnd();
-                mys.WaitForExit ();
+                System.Diagnostics.Process ildasm=new System.Diagnostics.Process ();
+                ildasm.StartInfo=startinfo;
+                ildasm.Start ();
+                string salida=ildasm.StandardOutput.ReadToEnd();
+                ildasm.WaitForExit ();
                 salida=salida.Trim (new char[]{'\v'});
                 salida=salida.Replace ("\r\r\n", "\r\n");
 
@@ -1404,15 +1404,15 @@ namespace Assemblier{
                 string vers=System.Environment.Version.Major.ToString()+"."+System.Environment.Version.Minor.ToString();
                 Microsoft.Win32.RegistryKey base1=Microsoft.Win32.Registry.LocalMachine;
                 string sdkroot=(string)base1.OpenSubKey (@"SOFTWARE\Microsoft\.NETFramework", false).GetValue ("sdkInstallRootv"+vers);
-                string applic=System.IO.Path.Combine (sdkroot+"bin", "ildasm.exe");
-                System.Diagnostics.ProcessStartInfo startinfo= new System.Diagnostics.ProcessStartInfo (applic, arguments);
+                string ildasmPath=System.IO.Path.Combine (sdkroot+"bin", "ildasm.exe");
+                System.Diagnostics.ProcessStartInfo startinfo= new System.Diagnostics.ProcessStartInfo (ildasmPath, arguments);
                 startinfo.UseShellExecute=false;
                 startinfo.RedirectStandardOutput=true;
-                System.Diagnostics.Process mys=new System.Diagnostics.Process ();
-                mys.StartInfo=startinfo;
-                mys.Start ();
-                string salida=mys.StandardOutput.ReadToEnd();
-                mys.WaitForExit ();
+                System.Diagnostics.Process ildasm=new System.Diagnostics.Process ();
+                ildasm.StartInfo=startinfo;
+                ildasm.Start ();
+                string salida=ildasm.StandardOutput.ReadToEnd();
+                ildasm.WaitForExit ();
                 salida=salida.Trim (new char[]{'\v'});
                 salida=salida.Replace ("\r\r\n", "\r\n");
 

@@ -84,24 +84,24 @@ namespace ILIDEAddins
                     // description that starts with a dot is inserted whole below.
                     if (this._description.IndexOf(".") > 0 | this._description.IndexOf(".") == -1)
                     {
-                        // Split(null) splits on whitespace, so dh is the first word of the
+                        // Split(null) splits on whitespace, so firstWord is the first word of the
                         // description.
-                        string dh = this._description.Split(null)[0];
-                        if (dh != "class" && dh != "valuetype" && dh != "unsigned")
+                        string firstWord = this._description.Split(null)[0];
+                        if (firstWord != "class" && firstWord != "valuetype" && firstWord != "unsigned")
                         {
                             // Drops the first word. For "int32 Count" this inserts "Count"; with
                             // no space, IndexOf returns -1 and the whole description is kept.
-                            string h = this._description.Substring(this._description.IndexOf(' ') + 1);
-                            control.ActiveTextAreaControl.TextArea.InsertString(h);
+                            string rest = this._description.Substring(this._description.IndexOf(' ') + 1);
+                            control.ActiveTextAreaControl.TextArea.InsertString(rest);
                             return;
                         }
                         else
                         {
                             // Type keywords such as class, valuetype and unsigned come with one
                             // more word, so two words are dropped: "class Foo Bar" inserts "Bar".
-                            string h = this._description.Substring(this._description.IndexOf(' ') + 1);
-                            h = h.Substring(h.IndexOf(' ') + 1);
-                            control.ActiveTextAreaControl.TextArea.InsertString(h);
+                            string rest = this._description.Substring(this._description.IndexOf(' ') + 1);
+                            rest = rest.Substring(rest.IndexOf(' ') + 1);
+                            control.ActiveTextAreaControl.TextArea.InsertString(rest);
                             return;
                         }
                     }
@@ -130,7 +130,7 @@ namespace ILIDEAddins
         {
             // Reads the current line's indentation before inserting, so the new line starts at the
             // same level. The cast throws unless the document uses ILFormattingStrategy.
-            string sangria = (((ILFormattingStrategy)control.Document.FormattingStrategy)).GetIndentation(control.ActiveTextAreaControl.TextArea, control.ActiveTextAreaControl.Caret.Line);
+            string sangria = ((ILFormattingStrategy)control.Document.FormattingStrategy).GetIndentation(control.ActiveTextAreaControl.TextArea, control.ActiveTextAreaControl.Caret.Line);
             switch (this._imageindex)
             {
                 case 3:
@@ -138,20 +138,20 @@ namespace ILIDEAddins
                 case 7:
                     if (this._description.IndexOf(".") > 0 | this._description.IndexOf(".") == -1)
                     {
-                        string dh = this._description.Split(null)[0];
-                        if (dh != "class" && dh != "valuetype" && dh != "unsigned")
+                        string firstWord = this._description.Split(null)[0];
+                        if (firstWord != "class" && firstWord != "valuetype" && firstWord != "unsigned")
                         {
-                            string h = this._description.Substring(this._description.IndexOf(' ') + 1);
+                            string rest = this._description.Substring(this._description.IndexOf(' ') + 1);
                             // Same trimming as TabAction, followed by a line break and the saved
                             // indentation.
-                            control.ActiveTextAreaControl.TextArea.InsertString(h + "\r\n" + sangria);
+                            control.ActiveTextAreaControl.TextArea.InsertString(rest + "\r\n" + sangria);
                             return;
                         }
                         else
                         {
-                            string h = this._description.Substring(this._description.IndexOf(' ') + 1);
-                            h = h.Substring(h.IndexOf(' ') + 1);
-                            control.ActiveTextAreaControl.TextArea.InsertString(h + "\r\n" + sangria);
+                            string rest = this._description.Substring(this._description.IndexOf(' ') + 1);
+                            rest = rest.Substring(rest.IndexOf(' ') + 1);
+                            control.ActiveTextAreaControl.TextArea.InsertString(rest + "\r\n" + sangria);
                             return;
                         }
                     }
